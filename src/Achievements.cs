@@ -1,0 +1,45 @@
+using UnityEngine;
+using Steamworks;
+
+public class Achievements : MonoBehaviour
+{
+    /// <summary>
+    /// Unlocks an achievement once; when Steam isn't initialized it only logs, so nothing is queued
+    /// for later.
+    /// </summary>
+    public static void Completed(string name)
+    {
+        if (SteamManager.Initialized)
+        {
+            bool reward;
+            SteamUserStats.GetAchievement(name, out reward);
+            // Skipping already-earned achievements avoids a redundant StoreStats upload.
+            if (reward == false)
+            {
+                SteamUserStats.SetAchievement(name);
+                SteamUserStats.StoreStats();
+            }
+        }
+        else
+        {
+            print("Got achievement " + name + "! But couldn't connect to the Steam API :(");
+        }
+    }
+
+    /// <summary>
+    /// Clears an earned achievement; does nothing without Steam.
+    /// </summary>
+    public static void DEBUG_Remove(string name)
+    {
+        if (SteamManager.Initialized)
+        {
+            bool reward;
+            SteamUserStats.GetAchievement(name, out reward);
+            if (reward == true)
+            {
+                SteamUserStats.ClearAchievement(name);
+                SteamUserStats.StoreStats();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CheckIfCanBeginMultiplayer : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
