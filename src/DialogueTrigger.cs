@@ -88,7 +88,7 @@ public class DialogueTrigger : MonoBehaviour
 			FindObjectOfType<Music>().FadeOut();
 		}
 
-		List<GameObject> characters = GameManager.GetAllCharacters();
+		GameObject[] characters = GameManager.GetAllCharacters();
 
 		foreach (GameObject chrObject in characters)
 		{

@@ -647,7 +647,7 @@ public class GameManager : MonoBehaviour {
     public static GameObject[] GetAllCharacters() {
         return GameObject.FindGameObjectsWithTag("character");
     }
-    public static void FlashWhite(SpriteRenderer sp, float howLong) {
+    public static void FlashWhite(SpriteRenderer sp, float howLong = 0.1f) {
         GetInstance().StartCoroutine(GetInstance().FlashWhiteCo(sp, howLong));
     }
     /// <summary>

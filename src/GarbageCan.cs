@@ -8,7 +8,7 @@ public class GarbageCan : MonoBehaviour
     /// </summary>
     private void Interact()
     {
-        if (GetComponent<Range>().playerThatInteracted.GetComponent<PlayerMovement>().carrying != Carryable.None)
+        if (GetComponent<Range>().playerThatInteracted.GetComponent<PlayerMovement>().carrying != (int)Carryable.None)
         {
             GetComponent<Range>().playerThatInteracted.GetComponent<PlayerMovement>().Uncarry();
             GetComponent<Range>().DisablePrompt();

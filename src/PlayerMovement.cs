@@ -2095,6 +2095,7 @@ public class PlayerMovement : MonoBehaviour
         {
             area = collision.gameObject;
             collision.gameObject.GetComponent<Range>().EnteredRange(gameObject);
+            if (collision.tag == "CageDoor") cageDoorZone = collision.gameObject;
         }
 
 

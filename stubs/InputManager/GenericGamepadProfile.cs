@@ -1,0 +1,7 @@
+// Replacement for Luminosity InputManager (not its code): a gamepad layout asset, only referenced.
+namespace Luminosity.IO
+{
+    public class GenericGamepadProfile : UnityEngine.Object
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Replacement for TextMesh Pro (not its code): the UI text component.
+namespace TMPro
+{
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+}
