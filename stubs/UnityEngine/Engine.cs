@@ -343,8 +343,9 @@ namespace UnityEngine
                         .Where(m => m.Name == method && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition));
                 methods[key] = found = list.ToArray();
             }
-            return found.FirstOrDefault(m => m.GetParameters().Length == 1 && (arg == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
-                ?? found.FirstOrDefault(m => m.GetParameters().Length == 0);
+            MethodInfo withArg = found.FirstOrDefault(m => m.GetParameters().Length == 1 && (arg == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)));
+            MethodInfo noArg = found.FirstOrDefault(m => m.GetParameters().Length == 0);
+            return arg == null ? noArg ?? withArg : withArg ?? noArg;
         }
 
         static object Invoke(MethodInfo m, Object target, object arg)
