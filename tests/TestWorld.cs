@@ -82,6 +82,8 @@ public abstract class TestWorld : IDisposable
         pm.playerID = player;
         pm.animator = animator;
         pm.boxCollider = body;
+        pm.jumpForce = 20f;
+        pm.landingParticles = Engine.CreatePrefab("LandingParticles");
         pm.whatIsGround = LayerMask.GetMask("Ground");
         pm.whatIsWall = LayerMask.GetMask("Ground");
         pm.topLeft = Child(go, "topLeft", -0.45f, -half + 0.05f).transform;
@@ -138,6 +140,8 @@ public abstract class TestWorld : IDisposable
         gm.animalSprites = new Sprite[40];
         gm.whiteMaterial = new Material { name = "white" };
         gm.defaultSpriteMaterial = new Material { name = "default" };
+        gm.switchingTrail = Engine.CreatePrefab("SwitchingTrail");
+        gm.switchingTrail.AddComponent<SwitchingTrail>();
         new GameObject("Canvas").AddComponent<RectTransform>();
         AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
         audio.sounds = new Sound[0];

@@ -106,7 +106,7 @@ namespace UnityEngine
                 {
                     if (type == typeof(Transform) || type == typeof(RectTransform) && f.FieldType == typeof(Transform)) continue;
                     bool serialized = type.Assembly == engine || (f.IsPublic && !f.IsNotSerialized) ||
-                        f.GetCustomAttributes(false).Any(a => a is SerializeField);
+                        f.GetCustomAttributes(false).Any(a => a is SerializeFieldAttribute);
                     if (serialized && !f.IsInitOnly) f.SetValue(to, Remap(f.GetValue(from), map, 0));
                 }
             }
