@@ -94,7 +94,7 @@ static class Program
         AudioManager audio = Add<AudioManager>("AudioManager");
         audio.sounds = new Sound[0];
         audio.filterMixer = new AudioMixer();
-        Add<Music>("Music");
+        audio.gameObject.AddComponent<Music>();
     }
 
     static void MainMenu()

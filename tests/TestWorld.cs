@@ -131,7 +131,7 @@ public abstract class TestWorld : IDisposable
         return go;
     }
 
-    /// <summary>The managers every level has: GameManager, Canvas, AudioManager (no sounds), Music and the camera.</summary>
+    /// <summary>The managers every level has: GameManager, Canvas, AudioManager with Music (no sounds) and the camera.</summary>
     protected static GameManager Managers()
     {
         var go = new GameObject("GameManager");
@@ -146,7 +146,7 @@ public abstract class TestWorld : IDisposable
         AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
         audio.sounds = new Sound[0];
         audio.filterMixer = new AudioMixer();
-        new GameObject("Music").AddComponent<Music>();
+        audio.gameObject.AddComponent<Music>();
         var cam = new GameObject("Main Camera") { tag = "MainCamera" };
         cam.transform.position = new Vector3(0f, 0f, -10f);
         cam.AddComponent<Camera>();

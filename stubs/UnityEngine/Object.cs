@@ -114,6 +114,9 @@ namespace UnityEngine
 
         static object Remap(object value, Dictionary<Object, Object> map, int depth)
         {
+            // A listener on a component of the copied object (an inspector-wired onClick) calls the copy's component.
+            if (value is Delegate d && d.Target is Object target && map.TryGetValue(target, out Object mapped))
+                return Delegate.CreateDelegate(d.GetType(), mapped, d.Method);
             if (value == null || value is string || value.GetType().IsValueType || value is Delegate) return value;
             if (value is Object o) return map.TryGetValue(o, out Object m) ? m : o;
             if (depth > 4) return value;
