@@ -26,10 +26,11 @@ public class CameraFollow : MonoBehaviour
         cam = GetComponentInChildren<Camera>();
         defaultSize = cam.orthographicSize;
         UpdateCameraOptions();
-        // The prologue starts with one hero on screen, which GameManager makes the target.
+        // The prologue starts with one hero on screen, which GameManager makes the target. The heroes
+        // are gathered once every Start has run, when the co-op bot is known.
         if (!GameManager.singleplayer && !GameManager.prologue)
         {
-            TargetAllCharacters();
+            Invoke("TargetAllCharacters", 0f);
         }
     }
 
