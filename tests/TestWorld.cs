@@ -102,6 +102,7 @@ public abstract class TestWorld : IDisposable
         zone.isTrigger = true;
         zone.enabled = false;
         pm.rednose = Child(go, "Rednose", 0.5f, half - 0.5f);
+        pm.rednose.AddComponent<SpriteRenderer>();
         Child(pm.rednose, "RednoseLight1", 0f, 0f).AddComponent<Light2D>();
         Child(pm.rednose, "RednoseLight2", 0f, 0f).AddComponent<Light2D>();
         pm.whiteMaterial = new Material { name = "white" };

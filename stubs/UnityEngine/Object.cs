@@ -105,11 +105,14 @@ namespace UnityEngine
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (type == typeof(Transform) || type == typeof(RectTransform) && f.FieldType == typeof(Transform)) continue;
-                    bool serialized = type.Assembly == engine || (f.IsPublic && !f.IsNotSerialized) ||
-                        f.GetCustomAttributes(false).Any(a => a is SerializeFieldAttribute);
-                    if (serialized && !f.IsInitOnly) f.SetValue(to, Remap(f.GetValue(from), map, 0));
+                    if (type.Assembly == engine ? !f.IsInitOnly : Serialized(f)) f.SetValue(to, Remap(f.GetValue(from), map, 0));
                 }
             }
+        }
+
+        static bool Serialized(FieldInfo f)
+        {
+            return !f.IsInitOnly && (f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeFieldAttribute), false));
         }
 
         static object Remap(object value, Dictionary<Object, Object> map, int depth)
