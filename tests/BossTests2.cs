@@ -15,15 +15,6 @@ using Xunit;
 /// </summary>
 public class BossTests2 : TestWorld
 {
-    static void Until(Func<bool> condition, int max = 1500)
-    {
-        for (int i = 0; i < max; i++)
-        {
-            if (condition()) return;
-            Engine.Step();
-        }
-        throw new Exception("condition not reached in " + max + " frames");
-    }
 
     static GameObject Prefab(string name, params Type[] components)
     {
@@ -41,8 +32,6 @@ public class BossTests2 : TestWorld
         return c;
     }
 
-    static PlayerMovement Pm(string name) { return GameObject.Find(name).GetComponent<PlayerMovement>(); }
-
     static int Clones(string name) { return Engine.objects.Count(g => g.name == name + "(Clone)" && g.activeInHierarchy); }
 
     static void Hold(string action, bool held) { InputManager.Hold(action, PlayerID.One, held); }
@@ -59,12 +48,6 @@ public class BossTests2 : TestWorld
     {
         Level(scene, () =>
         {
-            GameObject dust = Prefab("LandingParticles");
-            foreach (PlayerMovement pm in UnityEngine.Object.FindObjectsOfType<PlayerMovement>())
-            {
-                pm.jumpForce = 20f;
-                pm.landingParticles = dust;
-            }
             GameManager.GetInstance().gameObject.AddComponent<Saving>();
             GameManager.GetInstance().NPCWhatIsGround = LayerMask.GetMask("Ground");
             new GameObject("FadeToBlack", typeof(Image), typeof(FadeToBlack));

@@ -59,17 +59,6 @@ public class CoopTests : TestWorld
         return picture;
     }
 
-    static void Press(string action, PlayerID player)
-    {
-        InputManager.Press(action, player);
-        Engine.Step();
-    }
-
-    static PlayerMovement Pm(string name)
-    {
-        return GameObject.Find(name).GetComponent<PlayerMovement>();
-    }
-
     [Fact]
     public void TwoGamepadsJoinPickHeroesAndTheLevelBindsThemWithTheThirdHeroABot()
     {
@@ -95,12 +84,7 @@ public class CoopTests : TestWorld
         // Begin: the slots record their players and the co-op level starts.
         foreach (CharacterSelection s in slots.Where(s => s.joined)) s.SetRightInput();
         GameManager.singleplayer = false;
-        Level("Hangout Spot", () =>
-        {
-            GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
-            gm.switchingTrail = Engine.CreatePrefab("SwitchingTrail");
-            gm.switchingTrail.AddComponent<SwitchingTrail>();
-        });
+        Level("Hangout Spot");
         Frames(2);
         Assert.Empty(Engine.Errors);
         Assert.Equal(PlayerID.Two, GameManager.playerOneInput);

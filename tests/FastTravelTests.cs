@@ -73,12 +73,6 @@ public class FastTravelTests : TestWorld
         station.fastTravelList = ListPrefab();
     }
 
-    static void Press(string action)
-    {
-        InputManager.Press(action, PlayerID.One);
-        Engine.Step();
-    }
-
     /// <summary>Bob, standing in the station's range with its prompt shown, presses Talk.</summary>
     static GameObject OpenList()
     {

@@ -9,26 +9,10 @@ using Xunit;
 /// </summary>
 public class HeroTests : TestWorld
 {
-    /// <summary>A level whose heroes have the inspector values a level gives them (jump force, landing dust).</summary>
     static void HeroLevel(string scene, Action extra = null)
     {
-        Level(scene, () =>
-        {
-            GameObject dust = Engine.CreatePrefab("LandingParticles");
-            foreach (string name in new[] { "Bob", "Ern", "Rick" })
-            {
-                PlayerMovement pm = GameObject.Find(name).GetComponent<PlayerMovement>();
-                pm.jumpForce = 20f;
-                pm.landingParticles = dust;
-            }
-            if (extra != null) extra();
-        });
+        Level(scene, extra);
         Frames(2);
-    }
-
-    static PlayerMovement Pm(string name)
-    {
-        return GameObject.Find(name).GetComponent<PlayerMovement>();
     }
 
     static void Hold(string action, bool held, PlayerID player = PlayerID.One)
@@ -42,22 +26,6 @@ public class HeroTests : TestWorld
         InputManager.SetAxis("Horizontal", player, axis);
     }
 
-    static void Press(string action, PlayerID player = PlayerID.One)
-    {
-        InputManager.Press(action, player);
-        Engine.Step();
-    }
-
-    /// <summary>Steps until the condition holds (at most max frames).</summary>
-    static void Until(Func<bool> condition, int max = 600)
-    {
-        for (int i = 0; i < max; i++)
-        {
-            if (condition()) return;
-            Engine.Step();
-        }
-        throw new Exception("condition not reached in " + max + " frames");
-    }
 
     [Fact]
     public void WalkingRightMovesBobRightAndFlipsHimAndRunDoublesTheSpeed()

@@ -50,12 +50,6 @@ public class MenuTests : TestWorld
     }
 
     static MenuNavigation Nav(Component c) { return c.GetComponent<MenuNavigation>(); }
-    static void Press(string action, PlayerID player = PlayerID.One)
-    {
-        InputManager.Press(action, player);
-        Engine.Step();
-    }
-
     /// <summary>Player Two's D-pad along DPadY (binding 1 of UI_Up and UI_Down) for a frame, then let go.</summary>
     static void DPad(float y)
     {

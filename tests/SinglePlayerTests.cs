@@ -11,28 +11,19 @@ using Xunit;
 /// </summary>
 public class SinglePlayerTests : TestWorld
 {
-    /// <summary>A level with the inspector values these jobs need: trail and jump-trigger prefabs, jump force, dust, sounds.</summary>
+    /// <summary>A level with the inspector values these jobs need: the jump-trigger prefab and sounds.</summary>
     static void SoloLevel(Action extra = null)
     {
         Level("Hangout Spot", () =>
         {
-            GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
-            gm.switchingTrail = Engine.CreatePrefab("SwitchingTrail");
-            gm.switchingTrail.AddComponent<SwitchingTrail>();
             GameObject jumpTrigger = Engine.CreatePrefab("JumpTrigger");
             jumpTrigger.tag = "JumpTrigger";
             BoxCollider2D box = jumpTrigger.AddComponent<BoxCollider2D>();
             box.size = new Vector2(1f, 2f);
             box.isTrigger = true;
             jumpTrigger.AddComponent<JumpTrigger>().touchedArray = new List<GameObject>();
-            GameObject dust = Engine.CreatePrefab("LandingParticles");
             foreach (string name in new[] { "Bob", "Ern", "Rick" })
-            {
-                PlayerMovement pm = GameObject.Find(name).GetComponent<PlayerMovement>();
-                pm.jumpForce = 20f;
-                pm.landingParticles = dust;
-                pm.jumpTriggerPre = jumpTrigger;
-            }
+                Pm(name).jumpTriggerPre = jumpTrigger;
             GameObject.Find("AudioManager").GetComponent<AudioManager>().sounds = new[] { Sound("CantSwitchError"), Sound("SwitchCharacter") };
             if (extra != null) extra();
         });
@@ -47,17 +38,6 @@ public class SinglePlayerTests : TestWorld
     static bool Playing(string sound)
     {
         return Array.Find(UnityEngine.Object.FindObjectOfType<AudioManager>().sounds, s => s.name == sound).source.isPlaying;
-    }
-
-    static PlayerMovement Pm(string name)
-    {
-        return GameObject.Find(name).GetComponent<PlayerMovement>();
-    }
-
-    static void Press(string action, PlayerID player = PlayerID.One)
-    {
-        InputManager.Press(action, player);
-        Engine.Step();
     }
 
     static GameObject Current()

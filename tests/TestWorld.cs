@@ -58,6 +58,29 @@ public abstract class TestWorld : IDisposable
         for (int i = 0; i < count; i++) Engine.Step();
     }
 
+    protected static PlayerMovement Pm(string name)
+    {
+        return GameObject.Find(name).GetComponent<PlayerMovement>();
+    }
+
+    /// <summary>A player's press of an input action, and the frame that reads it.</summary>
+    protected static void Press(string action, PlayerID player = PlayerID.One)
+    {
+        InputManager.Press(action, player);
+        Engine.Step();
+    }
+
+    /// <summary>Steps until the condition holds (at most max frames).</summary>
+    protected static void Until(Func<bool> condition, int max = 1500)
+    {
+        for (int i = 0; i < max; i++)
+        {
+            if (condition()) return;
+            Engine.Step();
+        }
+        throw new Exception("condition not reached in " + max + " frames");
+    }
+
     protected static GameObject Child(GameObject parent, string name, float x, float y)
     {
         var go = new GameObject(name);
