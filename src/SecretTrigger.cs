@@ -12,7 +12,6 @@ public class SecretTrigger : MonoBehaviour
     public void Reveal()
     {
         cover.DOFade(0f, fadeTime);
-        FindObjectOfType<AudioManager>().Play("Secret");
         Destroy(gameObject);
     }
 }

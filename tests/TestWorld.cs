@@ -81,6 +81,17 @@ public abstract class TestWorld : IDisposable
         throw new Exception("condition not reached in " + max + " frames");
     }
 
+    /// <summary>Bob walks with the Horizontal axis until he reaches x, then stands for a few frames.</summary>
+    protected static void WalkTo(float x)
+    {
+        Transform bob = GameObject.Find("Bob").transform;
+        float dir = x < bob.position.x ? -1f : 1f;
+        InputManager.SetAxis("Horizontal", PlayerID.One, dir);
+        for (int i = 0; i < 600 && (bob.position.x - x) * dir < 0; i++) Engine.Step();
+        InputManager.SetAxis("Horizontal", PlayerID.One, 0f);
+        Frames(10);
+    }
+
     protected static GameObject Child(GameObject parent, string name, float x, float y)
     {
         var go = new GameObject(name);
