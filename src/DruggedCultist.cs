@@ -540,7 +540,9 @@ public class DruggedCultist : MonoBehaviour
     private void Down()
     {
         overallHealth--;
+        if (phase == 2 && overallHealth == 0) { rb.bodyType = RigidbodyType2D.Static; StartCoroutine(FinalDeath()); return; }
         BackNormal();
+        if (phase == 2 || overallHealth == 3) StartPhase2();
     }
 
     private void BackNormal()

@@ -71,7 +71,7 @@ public abstract class TestWorld : IDisposable
     }
 
     /// <summary>Steps until the condition holds (at most max frames).</summary>
-    protected static void Until(Func<bool> condition, int max = 1500)
+    protected static void Until(Func<bool> condition, int max = 3000)
     {
         for (int i = 0; i < max; i++)
         {
