@@ -100,7 +100,7 @@ namespace UnityEngine
                 FlushAwake();
                 foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started))
                 {
-                    if (!Runs(mb) || mb.started) continue;
+                    if (!Runs(mb)) continue;
                     mb.started = true;
                     Call(mb, "Start", null);
                 }

@@ -101,7 +101,7 @@ namespace UnityEngine
             for (Transform t = transformField; t != null; t = t.parent)
             {
                 T c = t.gameObject.GetComponent<T>();
-                if (c != null && !c.Equals(null)) return c;
+                if (c != null) return c;
             }
             return default(T);
         }

@@ -104,7 +104,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (type == typeof(Transform) || type == typeof(RectTransform) && f.FieldType == typeof(Transform)) continue;
+                    if (type == typeof(Transform)) continue;
                     if (type.Assembly == engine ? !f.IsInitOnly : Serialized(f)) f.SetValue(to, Remap(f.GetValue(from), map, 0));
                 }
             }
