@@ -62,6 +62,33 @@ public class HeroTests : TestWorld
     }
 
     [Fact]
+    public void RickFacingLeftHitsWhatIsInFrontOfHim()
+    {
+        QPieBoss q = null;
+        HeroLevel("Final Boss", () =>
+        {
+            var boss = new GameObject("Q-Pie");
+            q = boss.AddComponent<QPieBoss>();
+            q.animator = boss.AddComponent<Animator>();
+            boss.SetActive(false);
+            // The lever hangs just left of where Rick stops.
+            Zone("Lever", "Untagged", 4.5f, GameManager.rickHeight).AddComponent<QPieBossRickAttack>().qPieBoss = q;
+        });
+        Press("Switch Left");
+        PlayerMovement rick = Pm("Rick");
+        Walk(-1f);
+        Frames(3);
+        Walk(0f);
+        Frames(5);
+        Assert.False(rick.FacingRight);
+        Assert.InRange(rick.transform.position.x, 5.4f, 5.9f);
+
+        Press("Ability");
+        Engine.Run(0.2f);
+        Assert.True(q.animator.GetCurrentAnimatorStateInfo(0).IsName("rickdamaged"));
+    }
+
+    [Fact]
     public void AJumpLeavesTheGroundAndLands()
     {
         HeroLevel("Hangout Spot");

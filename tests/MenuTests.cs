@@ -241,8 +241,11 @@ public class MenuTests : TestWorld
         device.Right();
         Assert.Equal(("Space", "KeyboardAndMouse"), (jump.m_keyDescription.text, jump.m_controlSchemeName));
 
-        // The rebind field's work: Jump moves to K; SaveInput writes controls.inc.
-        InputManager.GetAction(PlayerID.One, "Jump").GetBinding(0).Positive = "K";
+        // A click on the field, then K: Jump moves to K; SaveInput writes controls.inc.
+        ((IPointerDownHandler)jump).OnPointerDown(new PointerEventData(EventSystem.current));
+        Input.PressKey(KeyCode.K);
+        Frames(1);
+        Assert.Equal("K", jump.m_keyDescription.text);
         options.SaveInput();
         Assert.True(File.Exists(Path.Combine(dataPath, "controls.inc")));
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity's code): base of the 2D colliders; every collider is an axis-aligned box in world space.
+// Stand-in for the Unity engine (not Unity's code): base of the 2D colliders; every collider is an axis-aligned box in world space (a turned box's bounding box).
 namespace UnityEngine
 {
     public class Collider2D : Behaviour
@@ -15,20 +15,22 @@ namespace UnityEngine
         /// <summary>The Rigidbody2D on this object or the nearest parent, or null.</summary>
         internal Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-        Vector3 Scale()
-        {
-            Vector3 s = Vector3.one;
-            for (Transform t = transform; t != null; t = t.parent)
-                s = new Vector3(s.x * t.localScale.x, s.y * t.localScale.y, 1f);
-            return s;
-        }
+        /// <summary>The offset and the half size scaled by the transform and turned by its rotation.</summary>
         internal Vector2 Center
         {
-            get { Vector3 s = Scale(); return new Vector2(transform.position.x + offset.x * s.x, transform.position.y + offset.y * s.y); }
+            get { Vector3 s = transform.lossyScale; return (Vector2)(transform.position + transform.rotation * new Vector3(offset.x * s.x, offset.y * s.y, 0f)); }
         }
         internal Vector2 Half
         {
-            get { Vector3 s = Scale(); Vector2 z = ShapeSize; return new Vector2(Mathf.Abs(z.x * s.x) / 2f, Mathf.Abs(z.y * s.y) / 2f); }
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                Vector2 z = ShapeSize;
+                // A circle keeps its size however it is turned.
+                Quaternion r = this is CircleCollider2D ? Quaternion.identity : transform.rotation;
+                Vector3 ex = r * new Vector3(z.x * s.x / 2f, 0f, 0f), ey = r * new Vector3(0f, z.y * s.y / 2f, 0f);
+                return new Vector2(Mathf.Abs(ex.x) + Mathf.Abs(ey.x), Mathf.Abs(ex.y) + Mathf.Abs(ey.y));
+            }
         }
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static string activeScene = "";
-        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static readonly List<Component> pendingAwake = new List<Component>();
         static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
         static readonly List<KeyValuePair<string, LoadSceneMode>> pendingLoads = new List<KeyValuePair<string, LoadSceneMode>>();
@@ -250,6 +250,8 @@ namespace UnityEngine
                     foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
                         if (mb.awoken && mb.enabled && g.activeInHierarchy) Call(mb, "OnDisable", null);
                 foreach (GameObject g in all)
+                    foreach (Collider2D c in g.components.OfType<Collider2D>().ToList()) Physics2D.Exit(c);
+                foreach (GameObject g in all)
                     foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
                         if (mb.awoken) Call(mb, "OnDestroy", null);
                 foreach (GameObject g in all)
@@ -268,6 +270,7 @@ namespace UnityEngine
                     if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null);
                     Call(mb, "OnDestroy", null);
                 }
+                if (c is Collider2D collider) Physics2D.Exit(collider);
                 Kill(c);
                 c.gameObject.components.Remove(c);
             }
@@ -289,7 +292,7 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            pendingLoads.Add(new KeyValuePair<string, LoadSceneMode>(name, mode));
+            pendingLoads.Add(new KeyValuePair<string, LoadSceneMode>(scenes.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase)), mode));
         }
 
         static void LoadPending()

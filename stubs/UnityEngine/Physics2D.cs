@@ -126,6 +126,16 @@ namespace UnityEngine
                 else if (pair.Value.trigger) Send(pair.Value, "Stay");
         }
 
+        /// <summary>A collider that goes (destroyed): its contacts' exits are sent at once, while its components are still there.</summary>
+        internal static void Exit(Collider2D c)
+        {
+            foreach (var pair in contacts.Where(p => p.Value.a == c || p.Value.b == c).ToList())
+            {
+                contacts.Remove(pair.Key);
+                Send(pair.Value, "Exit");
+            }
+        }
+
         static long Key(Collider2D a, Collider2D b)
         {
             return a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;

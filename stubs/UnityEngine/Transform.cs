@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity's code): hierarchy and placement; world position adds the parents' positions (translation only).
+// Stand-in for the Unity engine (not Unity's code): hierarchy and placement; a parent's position, rotation and scale carry over to its children.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -26,8 +26,16 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentField == null ? localPosition : parentField.position + localPosition; }
-            set { localPosition = parentField == null ? value : value - parentField.position; }
+            get { return parentField == null ? localPosition : parentField.position + parentField.rotation * Scaled(parentField.lossyScale, localPosition, false); }
+            set { localPosition = parentField == null ? value : Scaled(parentField.lossyScale, Quaternion.Inverse(parentField.rotation) * (value - parentField.position), true); }
+        }
+        public Vector3 lossyScale { get { return parentField == null ? localScale : Scaled(parentField.lossyScale, localScale, false); } }
+
+        /// <summary>v multiplied (or divided, where the scale isn't 0) by the scale, axis by axis.</summary>
+        static Vector3 Scaled(Vector3 scale, Vector3 v, bool divide)
+        {
+            if (!divide) return new Vector3(scale.x * v.x, scale.y * v.y, scale.z * v.z);
+            return new Vector3(scale.x == 0f ? v.x : v.x / scale.x, scale.y == 0f ? v.y : v.y / scale.y, scale.z == 0f ? v.z : v.z / scale.z);
         }
         public Quaternion rotation
         {
