@@ -54,17 +54,15 @@ public class MenuNavigator : MonoBehaviour
                     InputManager.GetAction(PlayerID.Two, "UI_Up").GetBinding(1).Invert = true;
                     InputManager.GetAction(PlayerID.Two, "UI_Down").GetBinding(1).Invert = false;
 
-                    // Player Three gets the same inversion settings twice; the repeat sets the
-                    // same values and has no further effect.
                     InputManager.GetAction(PlayerID.Three, "Vertical").GetBinding(0).Invert = true;
 
                     InputManager.GetAction(PlayerID.Three, "UI_Up").GetBinding(1).Invert = true;
                     InputManager.GetAction(PlayerID.Three, "UI_Down").GetBinding(1).Invert = false;
 
-                    InputManager.GetAction(PlayerID.Three, "Vertical").GetBinding(0).Invert = true;
+                    InputManager.GetAction(PlayerID.Four, "Vertical").GetBinding(0).Invert = true;
 
-                    InputManager.GetAction(PlayerID.Three, "UI_Up").GetBinding(1).Invert = true;
-                    InputManager.GetAction(PlayerID.Three, "UI_Down").GetBinding(1).Invert = false;
+                    InputManager.GetAction(PlayerID.Four, "UI_Up").GetBinding(1).Invert = true;
+                    InputManager.GetAction(PlayerID.Four, "UI_Down").GetBinding(1).Invert = false;
             }
             else
             {

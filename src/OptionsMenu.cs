@@ -151,13 +151,11 @@ public class OptionsMenu : MonoBehaviour
                     GameObject.Find("ControllerVibration").GetComponent<MultipleChoice>().Set("On");
                 }
 
-                // A saved "Russian" is shown as English here, since only German and English are
-                // checked.
                 if (PlayerPrefs.HasKey("Language"))
                 {
-                    if (PlayerPrefs.GetString("Language") == "German")
+                    if (PlayerPrefs.GetString("Language") == "German" || PlayerPrefs.GetString("Language") == "Russian")
                     {
-                        GameObject.Find("Language").GetComponent<MultipleChoice>().Set("German");
+                        GameObject.Find("Language").GetComponent<MultipleChoice>().Set(PlayerPrefs.GetString("Language"));
                     }
                     else
                     {

@@ -50,13 +50,13 @@ public class MenuTests : TestWorld
     }
 
     static MenuNavigation Nav(Component c) { return c.GetComponent<MenuNavigation>(); }
-    /// <summary>Player Two's D-pad along DPadY (binding 1 of UI_Up and UI_Down) for a frame, then let go.</summary>
-    static void DPad(float y)
+    /// <summary>A player's (Two by default) D-pad along DPadY (binding 1 of UI_Up and UI_Down) for a frame, then let go.</summary>
+    static void DPad(float y, PlayerID player = PlayerID.Two)
     {
         foreach (float v in new[] { y, 0f })
         {
-            InputManager.SetAxis("UI_Up", PlayerID.Two, v, 1);
-            InputManager.SetAxis("UI_Down", PlayerID.Two, v, 1);
+            InputManager.SetAxis("UI_Up", player, v, 1);
+            InputManager.SetAxis("UI_Down", player, v, 1);
             Engine.Step();
         }
     }
@@ -188,12 +188,13 @@ public class MenuTests : TestWorld
         Lang.folder = dataPath;
         File.WriteAllText(Path.Combine(dataPath, "English.txt"), "[Hello]\nBob||Hello\n");
         File.WriteAllText(Path.Combine(dataPath, "German.txt"), "[Hello]\nBob||Hallo\n");
+        File.WriteAllText(Path.Combine(dataPath, "Russian.txt"), "[Hello]\nBob||Privet\n");
         MultipleChoice vibration = null, language = null;
         LoadScene("MainMenu", () =>
         {
             Menu();
             vibration = Picker("ControllerVibration", "ChangeControllerVibration", "On", "Off");
-            language = Picker("Language", "ChangeLanguage", "English", "German");
+            language = Picker("Language", "ChangeLanguage", "English", "German", "Russian");
         });
         Frames(1);
         options.UpdateGeneralPage();
@@ -211,9 +212,15 @@ public class MenuTests : TestWorld
         options.UpdateGeneralPage();
         Assert.Equal(("Aus", "Deutsch"), (Label(vibration, 1), Label(language, 1)));
 
+        // A saved Russian stays Russian when the page is opened again.
+        language.Right();
+        options.SetWasGeneralPageFalse();
+        options.UpdateGeneralPage();
+        Assert.Equal(("Russian", "Russian", "Privet"), (PlayerPrefs.GetString("Language"), GameManager.language, Lang.GetConv("Hello")[0].whatsays));
+
         GameManager.language = "English";
         LoadScene("MainMenu", Menu);
-        Assert.Equal("German", GameManager.language);
+        Assert.Equal("Russian", GameManager.language);
         Assert.Empty(Engine.Errors);
     }
 
@@ -290,6 +297,10 @@ public class MenuTests : TestWorld
         Assert.Same(quit, navigator.selected);
         Assert.False(play.GetComponent<Animator>().GetBool("isBig"));
         DPad(-1f);
+        Assert.Same(play, navigator.selected);
+        DPad(1f, PlayerID.Four);
+        Assert.Same(quit, navigator.selected);
+        DPad(-1f, PlayerID.Four);
         Assert.Same(play, navigator.selected);
         Press("UI_Down");
         Assert.Same(quit.gameObject, EventSystem.current.currentSelectedGameObject);
