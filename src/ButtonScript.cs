@@ -9,7 +9,6 @@ public class ButtonScript : MonoBehaviour
 {
     public string id;
     public bool pressed;
-    public GameObject presser;
     public UnityEvent onPressed = new UnityEvent();
     public UnityEvent onUnpressed = new UnityEvent();
     int standing;
@@ -17,7 +16,6 @@ public class ButtonScript : MonoBehaviour
     public void Pressed(GameObject who)
     {
         standing++;
-        presser = who;
         if (!pressed)
         {
             pressed = true;
@@ -37,7 +35,6 @@ public class ButtonScript : MonoBehaviour
         {
             standing = 0;
             pressed = false;
-            presser = null;
             onUnpressed.Invoke();
         }
     }

@@ -20,10 +20,12 @@ public class CameraFollow : MonoBehaviour
     bool frozen;
     Camera cam;
     float defaultSize;
+    float z;
 
     void Start()
     {
         cam = GetComponentInChildren<Camera>();
+        z = transform.position.z;
         defaultSize = cam.orthographicSize;
         UpdateCameraOptions();
         // The prologue starts with one hero on screen, which GameManager makes the target. The heroes
@@ -75,7 +77,7 @@ public class CameraFollow : MonoBehaviour
         {
             p.y = lockedPosition.y;
         }
-        p.z = transform.position.z;
+        p.z = z;
         return p;
     }
 

@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// A phone heroes click through its Range (Interact, called by name); a click starts its dialogue.
-/// dontRegisterNextClick, set by a dialogue line, swallows the press that ends that dialogue.
+/// A phone heroes click through its Range (Interact, called by name); a click starts its dialogue,
+/// whose sentence methods go to Bob as a DialogueTrigger's do. dontRegisterNextClick, set by a
+/// dialogue line, swallows the press that ends that dialogue.
 /// </summary>
 public class ControlPhone : MonoBehaviour
 {
+    public string dialogue;
     public bool dontRegisterNextClick;
 
     void Interact()
@@ -15,6 +17,6 @@ public class ControlPhone : MonoBehaviour
             dontRegisterNextClick = false;
             return;
         }
-        GetComponent<DialogueTrigger>().TriggerDialogue(transform.position);
+        FindObjectOfType<GlobalDialogueManager>().StartDialogue(Lang.GetConv(dialogue), GameObject.Find("Bob"));
     }
 }

@@ -42,7 +42,8 @@ public class DialogueManager : MonoBehaviour
 
     /// <summary>
     /// The sentence's method is sent by name to the speaker once the sentence shows, so what it
-    /// sets (customSent, the walkie-talkie flags) applies to the sentence after it.
+    /// sets (customSent, the walkie-talkie flags) applies to the sentence after it; a method
+    /// "quest:<name>" starts that quest instead.
     /// </summary>
     void NextSentence()
     {
@@ -79,7 +80,11 @@ public class DialogueManager : MonoBehaviour
             talker = GameObject.Find(s.whosays).transform;
         }
         PlaceBubble();
-        if (s.consays != "")
+        if (s.consays.StartsWith("quest:"))
+        {
+            GameManager.StartedQuest(s.consays.Substring("quest:".Length));
+        }
+        else if (s.consays != "")
         {
             speaker.SendMessage(s.consays);
         }

@@ -15,6 +15,7 @@ public class OutdoorsFader : MonoBehaviour
     {
         if (on)
         {
+            on = false;
             foreach (SpriteRenderer sp in sprites)
             {
                 Color c = sp.color;
@@ -22,7 +23,10 @@ public class OutdoorsFader : MonoBehaviour
                 if (c.a >= 1f || c.a <= 0f)
                 {
                     c.a = back ? 0f : 1f;
-                    on = false;
+                }
+                else
+                {
+                    on = true;
                 }
                 sp.color = c;
             }

@@ -135,6 +135,9 @@ public class DialogueTests : TestWorld
             gm.enterPromptKBM = new GameObject("PromptKBM");
             gm.enterPromptController = new GameObject("PromptController");
             fisk = Npc("Fisk", 20f, "FiskMeeting", true);
+            GameObject phone = Zone("ControlPhone", "Range", 30f, 1.5f, 2f, 3f);
+            phone.AddComponent<Range>();
+            phone.AddComponent<ControlPhone>().dialogue = "MikeFallen";
         });
         Engine.Step();
         GameObject bob = GameObject.Find("Bob");
@@ -158,6 +161,16 @@ public class DialogueTests : TestWorld
 
         MoveTo(bob, 0f);
         Assert.Null(GameObject.Find("PromptKBM(Clone)"));
+
+        // The control phone stays after a call and can be called again.
+        MoveTo(bob, 30f);
+        for (int i = 0; i < 2; i++)
+        {
+            Talk();
+            Assert.Equal((true, "Mike"), (gdm.isTalking, refs.nameText.text));
+            Talk();
+            Frames(2);
+        }
     }
 
     [Fact]
@@ -177,6 +190,7 @@ public class DialogueTests : TestWorld
             trigger.notEventRequired = "";
             trigger.cinematicBars = true;
             trigger.saveTriggered = true;
+            trigger.cameraPosition = new Vector2(20f, 5f);
         });
         Engine.Step();
         GameObject bob = GameObject.Find("Bob");
@@ -195,6 +209,8 @@ public class DialogueTests : TestWorld
         Assert.Contains("MikeFallenTrigger", GameManager.dialoguesTriggered);
         Engine.Run(0.4f);
         Assert.Equal(120f, top.sizeDelta.y, 3);
+        // The camera, set to the trigger's camera position, goes back to its depth.
+        Assert.InRange(Object.FindObjectOfType<CameraFollow>().transform.position.z, -10f, -9.5f);
 
         Talk();
         Engine.Run(0.4f);

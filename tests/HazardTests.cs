@@ -260,7 +260,6 @@ public class HazardTests : TestWorld
         WalkTo(-9f);
         Assert.Null(bob.elevator);
         Assert.True(button.pressed);
-        Assert.Same(bob.gameObject, button.presser);
         Assert.Equal(new[] { "HangoutFloorButton" }, GameManager.buttons);
         WalkTo(-12f);
         Assert.False(button.pressed);

@@ -27,6 +27,8 @@ public class ItemTests : TestWorld
     public void QuestStartedShowsItsGermanNameIsListedAndCompletedOnce()
     {
         GameManager.language = "German";
+        Lang.folder = dataPath;
+        File.WriteAllText(Path.Combine(dataPath, "German.txt"), "[SpeakerQuest]\nSpeaker|quest:Search the Biosphere Top|...\n");
         NewQuestText banner = null;
         QuestUpdater list = null;
         GameObject cutscene = null;
@@ -41,13 +43,23 @@ public class ItemTests : TestWorld
             quests.AddComponent<TextMeshProUGUI>();
             list = quests.AddComponent<QuestUpdater>();
             new GameObject("LegRetractScreenEnabler").AddComponent<ObjectEnabler>().objectToEnable = Engine.CreatePrefab("LegRetractScreen");
-            cutscene = new GameObject("Speaker");
+            DialogueObjects();
+            GameManager.GetInstance().enterPromptKBM = Engine.CreatePrefab("EnterPrompt");
+            cutscene = Zone("Speaker", "npc", -5f, 1f, 2f, 2f);
+            cutscene.AddComponent<Range>();
+            cutscene.AddComponent<NPC>().dialogue = "SpeakerQuest";
             cutscene.AddComponent<SceneEvents>();
         });
         Frames(2);
 
-        GameManager.StartedQuest("Search the Biosphere Top");
-        GameManager.StartedQuest("Search the Biosphere Top");
+        // Talked to twice, the speaker's line "quest:<name>" starts the quest each time.
+        WalkTo(-5f);
+        for (int i = 0; i < 2; i++)
+        {
+            Press("Talk");
+            Press("Talk");
+            Frames(2);
+        }
         TMP_TextJuicer juicer = banner.main.GetComponent<TMP_TextJuicer>();
         Assert.Equal("Durchsuche die obere Biosphäre!", banner.main.text);
         Assert.Equal(("Durchsuche die obere Biosphäre!", true), (juicer.text, juicer.isPlaying));
