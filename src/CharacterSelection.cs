@@ -116,6 +116,7 @@ public class CharacterSelection : MonoBehaviour
 
     public void SetRightInput()
     {
+        GameManager.singleplayer = false;
         EnableCharacter(selected);
         if (playerid == 1)
         {

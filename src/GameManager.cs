@@ -138,6 +138,7 @@ public class GameManager : MonoBehaviour {
             }
         }
         if (GameManager.singleplayer) {
+            SwitchInput(GameManager.playernumber, false);
         	if (SceneManager.GetActiveScene().name == "Rick's Home") {
         		SwitchCharacter(Rick, null);
         	} else if (SceneManager.GetActiveScene().name == "Ern's Home") {
@@ -542,9 +543,12 @@ public class GameManager : MonoBehaviour {
             FindObjectOfType<CameraFollow>().targets.Remove(fromWho.transform);
             FindObjectOfType<CameraFollow>().targets.Add(character.transform);
         }
-        // Ranges and cage doors recheck their characters because the controlled hero has changed.
+        // Ranges, npc zones and cage doors recheck their characters because the controlled hero has changed.
         foreach (GameObject t in GameObject.FindGameObjectsWithTag("Range")) {
             t?.GetComponent<Range>()?.CheckCharacters();
+        }
+        foreach (GameObject t in GameObject.FindGameObjectsWithTag("npc")) {
+            t.GetComponent<Range>().CheckCharacters();
         }
         foreach (GameObject t in GameObject.FindGameObjectsWithTag("CageDoor")) {
             t.GetComponent<Range>().CheckCharacters();

@@ -31,6 +31,8 @@ public class QuitGame : MonoBehaviour
         // The static open flag, time scale and audio snapshot outlive the scene load, so they are
         // reset by hand here.
         PauseMenu.open = false;
+        GameManager.singleplayer = true;
+        GameManager.twoplayercoop = false;
         FindObjectOfType<PauseMenu>().defaultSnapshot.TransitionTo(0f);
         Time.timeScale = 1.0f;
         SceneManager.LoadScene("MainMenu");

@@ -12,11 +12,11 @@ using Xunit;
 /// </summary>
 public class CoopTests : TestWorld
 {
-    Joining joining;
-    CharacterSelection[] slots;
+    static Joining joining;
+    static CharacterSelection[] slots;
 
     /// <summary>The join menu: three player slots, each with its three hero pictures, and the Begin button.</summary>
-    void JoinMenu()
+    internal static void JoinMenu()
     {
         LoadScene("Co-op Menu", () =>
         {
@@ -60,7 +60,7 @@ public class CoopTests : TestWorld
     }
 
     [Fact]
-    public void TwoGamepadsJoinPickHeroesAndTheLevelBindsThemWithTheThirdHeroABot()
+    public void TwoGamepadsJoinPickHeroesAndTheLevelBindsThemWithTheThirdHeroABotUntilQuitToMenu()
     {
         JoinMenu();
         Press("Join", PlayerID.Two);
@@ -83,8 +83,12 @@ public class CoopTests : TestWorld
 
         // Begin: the slots record their players and the co-op level starts.
         foreach (CharacterSelection s in slots.Where(s => s.joined)) s.SetRightInput();
-        GameManager.singleplayer = false;
-        Level("Hangout Spot");
+        Level("Hangout Spot", () =>
+        {
+            new GameObject("FadeToBlack").AddComponent<Image>().gameObject.AddComponent<FadeToBlack>();
+            new GameObject("PauseMenu").AddComponent<PauseMenu>().defaultSnapshot = new AudioMixerSnapshot(new AudioMixer(), "Default");
+            new GameObject("QuitToMenu").AddComponent<QuitGame>();
+        });
         Frames(2);
         Assert.Empty(Engine.Errors);
         Assert.Equal(PlayerID.Two, GameManager.playerOneInput);
@@ -109,6 +113,17 @@ public class CoopTests : TestWorld
         Frames(100);
         Vector3 middle = (GameManager.GetBob().transform.position + GameManager.GetErn().transform.position) / 2f;
         Assert.Equal(middle.x, cam.transform.position.x, 1);
+
+        // Quit to menu; the level a save slot loads then plays single player: Bob on the keyboard, the others bots.
+        Engine.RegisterScene("MainMenu", () => new GameObject("Title"));
+        Object.FindObjectOfType<QuitGame>().QuitToMenu();
+        Engine.Run(1.2f);
+        Level("Hangout Spot");
+        Frames(2);
+        Assert.Equal(PlayerID.One, Pm("Bob").playerID);
+        Assert.Equal(new[] { false, true, true }, new[] { Pm("Bob").isBot, Pm("Ern").isBot, Pm("Rick").isBot });
+        Assert.Same(Pm("Bob").transform, Object.FindObjectOfType<CameraFollow>().target);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -226,19 +226,19 @@ public class HeroTests : TestWorld
     [Fact]
     public void InCoopTheCameraFramesAllLivingHeroes()
     {
-        GameManager.singleplayer = false;
-        GameManager.BobInput = PlayerID.One;
-        GameManager.ErnInput = PlayerID.Two;
-        GameManager.RickInput = PlayerID.Three;
+        // Three pads join (Bob, Ern, Rick in turn) and Begin starts the level.
+        CoopTests.JoinMenu();
+        foreach (PlayerID pad in new[] { PlayerID.Two, PlayerID.Three, PlayerID.Four }) Press("Join", pad);
+        foreach (CharacterSelection s in UnityEngine.Object.FindObjectsOfType<CharacterSelection>()) s.SetRightInput();
         HeroLevel("Hangout Spot", () => Zone("Pit", "Death", 20f, 3f, 1f, 6f));
         CameraFollow cam = UnityEngine.Object.FindObjectOfType<CameraFollow>();
         Transform bob = GameObject.Find("Bob").transform, ern = GameObject.Find("Ern").transform, rick = GameObject.Find("Rick").transform;
         Assert.Equal(3, cam.targets.Count);
 
         // Rick's player walks him off to the right; the camera stays between Bob and Rick.
-        Walk(1f, PlayerID.Three);
+        Walk(1f, PlayerID.Four);
         Frames(40);
-        Walk(0f, PlayerID.Three);
+        Walk(0f, PlayerID.Four);
         Frames(60);
         Assert.Equal(0f, bob.position.x, 3);
         Assert.Equal((bob.position.x + rick.position.x) / 2f, cam.transform.position.x, 2);
@@ -246,9 +246,9 @@ public class HeroTests : TestWorld
 
         // Rick dies in the pit: the camera frames the two left, until he is back.
         Pm("Rick").previousSavePoint = new Vector3(9f, rick.position.y, 0f);
-        Walk(1f, PlayerID.Three);
+        Walk(1f, PlayerID.Four);
         Until(() => Pm("Rick").dead);
-        Walk(0f, PlayerID.Three);
+        Walk(0f, PlayerID.Four);
         Assert.DoesNotContain(rick, cam.targets);
         Engine.Run(0.6f);
         Assert.Equal((bob.position.x + ern.position.x) / 2f, cam.transform.position.x, 1);

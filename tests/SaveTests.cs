@@ -191,7 +191,7 @@ public class SaveTests : TestWorld
     }
 
     [Fact]
-    public void ChoosingAnEmptySlotStartsAFreshGameInIt()
+    public void ChoosingAnEmptySlotWithAPadStartsAFreshGameInItPlayedWithThatPad()
     {
         GameManager.savefile = 1;
         GameManager.events = new List<string> { "Chapter 5" };
@@ -210,7 +210,11 @@ public class SaveTests : TestWorld
         Assert.False(slot.deleteCross.activeSelf);
         Assert.False(slot.fruitText.enabled);
 
-        GameObject.Find("File2").GetComponent<Button>().onClick.Invoke();
+        // Pad two presses Join and picks the slot with UI_Submit (the first press starts menu navigation).
+        new GameObject("InputManager").AddComponent<MenuNavigator>().currentDefault = slot.GetComponent<MenuNavigation>();
+        Press("Join", PlayerID.Two);
+        Press("UI_Submit", PlayerID.Two);
+        Press("UI_Submit", PlayerID.Two);
         Engine.Run(1.2f);
         Frames(2);
         Assert.Empty(Engine.Errors);
@@ -223,6 +227,11 @@ public class SaveTests : TestWorld
         Assert.True(GameManager.prologue);
         Assert.Equal("Bob's Home", ReadSave(2).level);
         Assert.False(File.Exists(Path.Combine(dataPath, "savefile_1.inc")));
+
+        // The pad that picked the slot plays Bob.
+        InputManager.SetAxis("Horizontal", PlayerID.Two, 1f);
+        Frames(10);
+        Assert.True(GameObject.Find("Bob").transform.position.x > 1f);
     }
 
     [Fact]

@@ -59,12 +59,19 @@ public class SinglePlayerTests : TestWorld
     [Fact]
     public void SwitchRightGoesByXOrderWrapsAroundAndSkipsADeadHero()
     {
-        SoloLevel();
+        SoloLevel(() =>
+        {
+            GameObject.Find("GameManager").GetComponent<GameManager>().enterPromptKBM = Engine.CreatePrefab("EnterPrompt");
+            Zone("Gull", "npc", 0f, 1f).AddComponent<Range>();
+        });
         CameraFollow cam = UnityEngine.Object.FindObjectOfType<CameraFollow>();
         Assert.Equal("Bob", Current().name);
+        Assert.NotNull(GameObject.Find("EnterPrompt(Clone)"));
 
+        // Bob stands at Gull; switching away takes Gull's prompt off.
         Press("Switch Right");
         Assert.Equal("Ern", Current().name);
+        Assert.Null(GameObject.Find("EnterPrompt(Clone)"));
         Assert.True(Pm("Bob").isBot);
         Assert.False(Pm("Ern").isBot);
         Assert.Same(Pm("Ern").transform, cam.target);
