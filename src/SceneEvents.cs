@@ -1131,13 +1131,13 @@ public class SceneEvents : MonoBehaviour
                 GameManager.GetInstance().SwitchCharacter(GameManager.GetErn(), assigned);
                 FindObjectOfType<CameraFollow>().TargetAllCharacters();
             }
-            // This runs when Bob is the bot, yet it reassigns Ern from Bob's player. Both checks
-            // can run in the same call.
-            if (GameManager.tpcWhichPlayerIsBot == "Bob")
+            // Rick attacks on his own player's Ability in the flying phase, so he needs a player
+            // too. Both checks can run in the same call: the switch above can leave Rick the bot.
+            if (GameManager.tpcWhichPlayerIsBot == "Rick")
             {
                 print("CO-OP: No player is Rick! Assigning it to the player currently playing Bob.");
                 GameObject assigned = GameManager.GetBob();
-                GameManager.GetInstance().SwitchCharacter(GameManager.GetErn(), assigned);
+                GameManager.GetInstance().SwitchCharacter(GameManager.GetRick(), assigned);
                 FindObjectOfType<CameraFollow>().TargetAllCharacters();
             }
         }

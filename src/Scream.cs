@@ -17,7 +17,7 @@ public class Scream : MonoBehaviour
     {
         if (offByDefault == false)
         {
-            StartCoroutine(Spawn());
+            StartCoroutine("Spawn");
         }
     }
 
@@ -69,7 +69,9 @@ public class Scream : MonoBehaviour
             yield return new WaitForSeconds(1.5f);
         }
 
-        // Restarting by name lets StopCo's by-name stop end later passes.
+        // Every pass is started by name, so StopCo's by-name stop ends it. The frame's wait keeps
+        // an empty list from restarting it within the same call.
+        yield return null;
         StartCoroutine("Spawn");
     }
 }

@@ -21,9 +21,7 @@ public class SwitchingTrail : MonoBehaviour
                 transform.position = Vector2.MoveTowards(transform.position, target.position, 100f * Time.deltaTime);
             }
 
-            // The timer is reset to 1 every frame while within 0.2 of the target, so it only runs
-            // out if the target moves away or the check stops passing.
-            if (Vector2.Distance(transform.position, target.position) < 0.2f) {
+            if (!reachedTarget && Vector2.Distance(transform.position, target.position) < 0.2f) {
                 reachedTarget = true;
                 destroyTimer = 1f;
             }

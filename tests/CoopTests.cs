@@ -127,6 +127,31 @@ public class CoopTests : TestWorld
     }
 
     [Fact]
+    public void GrabbingInCoopGivesTheBotRickToBobsPlayer()
+    {
+        JoinMenu();
+        Press("Join", PlayerID.Two);
+        Press("Join", PlayerID.Three);
+        Assert.Equal("Rick", GameManager.tpcWhichPlayerIsBot);
+        foreach (CharacterSelection s in slots.Where(s => s.joined)) s.SetRightInput();
+        Level("Final Boss", () =>
+        {
+            GameObject.Find("Bob").AddComponent<SceneEvents>();
+            foreach (string name in new[] { "Bob", "Rick" })
+                Pm(name).grabTrigger = Child(GameObject.Find(name), "GrabTrigger", 0f, 0f);
+        });
+        Frames(2);
+
+        // As the flying phase's cutscene does: Ern flies, and Rick, who attacks on his own player's
+        // Ability, takes Bob's pad.
+        GameObject.Find("Bob").SendMessage("EnableGrabbing");
+        Assert.True(Pm("Ern").isFlying);
+        Assert.Equal(new[] { PlayerID.Three, PlayerID.Two }, new[] { Pm("Ern").playerID, Pm("Rick").playerID });
+        Assert.Equal(new[] { true, false, false }, new[] { Pm("Bob").isBot, Pm("Ern").isBot, Pm("Rick").isBot });
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void TwoPlayersOnTheSameHeroKeepBeginDisabled()
     {
         JoinMenu();

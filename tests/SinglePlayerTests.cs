@@ -76,7 +76,7 @@ public class SinglePlayerTests : TestWorld
         Assert.False(Pm("Ern").isBot);
         Assert.Same(Pm("Ern").transform, cam.target);
         Assert.True(Playing("SwitchCharacter"));
-        // The trail flies from Bob to Ern; it goes one second after Ern walks off.
+        // The trail flies from Bob to Ern; it goes one second after it arrives.
         SwitchingTrail trail = UnityEngine.Object.FindObjectOfType<SwitchingTrail>();
         Frames(3);
         Assert.True(trail.reachedTarget);
@@ -89,6 +89,10 @@ public class SinglePlayerTests : TestWorld
 
         Press("Switch Right");
         Assert.Equal("Rick", Current().name);
+        // Rick stands still: this trail goes a second after it arrives too.
+        trail = UnityEngine.Object.FindObjectOfType<SwitchingTrail>();
+        Engine.Run(1.1f);
+        Assert.True(trail == null);
         // Rick is the far right hero: right wraps to the far left, Bob, unless he is dead.
         Pm("Bob").CharacterDeath();
         Press("Switch Right");

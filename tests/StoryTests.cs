@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Luminosity.IO;
 using TMPro;
 using UnityEngine;
@@ -97,6 +98,27 @@ public class StoryTests : TestWorld
         Assert.True(GameObject.Find("Door").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("open"));
         WalkRight(1f);
         Assert.True(GameObject.Find("Bob").transform.position.x > 2f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ErnsScreamingStopsWhenTheCutsceneSaysSo()
+    {
+        Level("Factory", () =>
+        {
+            new GameObject("Speaker").AddComponent<SceneEvents>();
+            Scream scream = new GameObject("ErnScreamCanvas").AddComponent<Scream>();
+            scream.screams = new[] { "Mike!", "MIKE!" };
+            scream.screamBoxPrefab = Engine.CreatePrefab("ScreamBox");
+            Child(scream.screamBoxPrefab, "Text", 0f, 0f).AddComponent<TextMeshProUGUI>();
+        });
+        Frames(2);
+        Assert.Equal("Mike!", GameObject.Find("ScreamBox(Clone)/Text").GetComponent<TextMeshProUGUI>().text);
+
+        // As the cutscene's animation event does: no more boxes come.
+        GameObject.Find("Speaker").SendMessage("ErnStopScreamingAtMike");
+        Engine.Run(4f);
+        Assert.Equal(1, Engine.objects.Count(g => g.name == "ScreamBox(Clone)"));
         Assert.Empty(Engine.Errors);
     }
 
