@@ -317,13 +317,13 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public static GameObject PickTarget() {
         GameObject[] characters = GameObject.FindGameObjectsWithTag("character");
-        GameObject found = new GameObject();
+        GameObject found = null;
         foreach (GameObject t in characters) {
             if (!t.GetComponent<PlayerMovement>().isBot && !t.GetComponent<PlayerMovement>().dead) {
                 found = t;
             }
         }
-        return found;
+        return found != null ? found : new GameObject();
     }
     /// <summary>
     /// Heroes are ordered by x position into far left, middle and far right, and switching wraps
@@ -629,13 +629,13 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public static GameObject TwoPlayerFindInactivePlayer() {
         GameObject[] characters = GameObject.FindGameObjectsWithTag("character");
-        GameObject found = new GameObject();
+        GameObject found = null;
         foreach (GameObject t in characters) {
             if (t.GetComponent<PlayerMovement>().isBot) {
                 found = t;
             }
         }
-        return found;
+        return found != null ? found : new GameObject();
     }
     public static void StopFollowing() {
         if (GameManager.singleplayer) {

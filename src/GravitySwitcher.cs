@@ -39,9 +39,10 @@ public class GravitySwitcher : MonoBehaviour
                 transform.Find("White").gameObject.GetComponent<SpriteRenderer>().color = Color.white;
                 transform.Find("White").gameObject.GetComponent<SpriteRenderer>().DOFade(0, 0.5f);
 
-                // Scale y is snapped to exactly 1 or -1 before tweening, so a flip cut short by a
-                // new one does not leave a partial scale.
-                if (collision.gameObject.transform.localScale.y > 0)
+                // A flip still running is killed and scale y is snapped to exactly 1 or -1 by the
+                // new upsideDown before tweening, so a flip cut short ends facing its gravity.
+                collision.gameObject.transform.DOKill();
+                if (collision.gameObject.GetComponent<PlayerMovement>().upsideDown)
                     collision.gameObject.transform.localScale = new Vector2(collision.gameObject.transform.localScale.x, 1);
                 else
                     collision.gameObject.transform.localScale = new Vector2(collision.gameObject.transform.localScale.x, -1);

@@ -111,6 +111,7 @@ public class MultipleChoice : MonoBehaviour
             optionsGos[i].GetComponent<TMP_Text>().text = Translate(options[i]);
             if (s == which)
             {
+                optionsGos.ForEach(o => o.SetActive(false));
                 current = i;
                 optionsGos[i].SetActive(true);
                 optionsGos[i].GetComponent<Animator>().Play("visible");

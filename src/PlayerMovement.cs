@@ -513,15 +513,15 @@ public class PlayerMovement : MonoBehaviour
                 legRetract = true;
                 // Holding Ability eases Bob's speed multiplier down to 0.1 over one second.
                 // Letting go eases it back to 1 over 0.4 seconds.
-                DOTween.To(() => legRetractSpeedMultiplier, x => legRetractSpeedMultiplier = x, 0.1f, 1f);
+                DOTween.To(() => legRetractSpeedMultiplier, x => legRetractSpeedMultiplier = x, 0.1f, 1f).SetId("legRetract");
             }
             if (legRetract && !pipeGliding && !InputManager.GetButton("Ability", playerID))
             {
                 legRetract = false;
-                // KillAll stops every DOTween tween, not just this one, so the slow-down tween
-                // can't fight the recovery tween.
-                DOTween.KillAll();
-                DOTween.To(() => legRetractSpeedMultiplier, x => legRetractSpeedMultiplier = x, 1, 0.4f);
+                // Only the leg retract tweens are killed, so the slow-down tween can't fight the
+                // recovery tween.
+                DOTween.Kill("legRetract");
+                DOTween.To(() => legRetractSpeedMultiplier, x => legRetractSpeedMultiplier = x, 1, 0.4f).SetId("legRetract");
             }
         }
 
@@ -1704,7 +1704,7 @@ public class PlayerMovement : MonoBehaviour
                         CharacterDeath();
                         {
                             FindObjectOfType<FadeToBlack>().StartFadeAndLoadScene(SceneManager.GetActiveScene().name);
-                            if (FindObjectOfType<LevelOptions>().dontFadeOutMusicOnDeath)
+                            if (!FindObjectOfType<LevelOptions>().dontFadeOutMusicOnDeath)
                             {
                                 FindObjectOfType<Music>().FadeOut();
                             }
