@@ -37,7 +37,8 @@ public class MainMenuBackgroundManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/savefile_" + prev.ToString() + ".inc"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/savefile_" + prev.ToString() + ".inc", FileMode.Open);
+            bf.Binder = new SaveDataBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/savefile_" + prev.ToString() + ".inc", FileMode.Open);
             SaveData data = (SaveData) bf.Deserialize(file);
             if (data.events != null)
             {

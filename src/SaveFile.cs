@@ -28,7 +28,8 @@ public class SaveFile : MonoBehaviour, IPointerEnterHandler
             empty.SetActive(false);
             deleteCross.SetActive(true);
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/savefile_" + number.ToString() + ".inc", FileMode.Open);
+            bf.Binder = new SaveDataBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/savefile_" + number.ToString() + ".inc", FileMode.Open);
             SaveData data = (SaveData)bf.Deserialize(file);
             fruitText.text = data.howmanyfruits.ToString();
             //Chapter

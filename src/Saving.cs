@@ -71,7 +71,8 @@ public class Saving : MonoBehaviour
     {
         GameManager.savefile = saveFileNumber;
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(FilePath(saveFileNumber), FileMode.Open);
+        bf.Binder = new SaveDataBinder();
+        using FileStream file = File.Open(FilePath(saveFileNumber), FileMode.Open);
         SaveData data = (SaveData)bf.Deserialize(file);
         file.Close();
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Luminosity.IO;
 using TMPro;
@@ -9,6 +10,17 @@ using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+
+/// <summary>A serializable type that is no save file's; counts the times a BinaryFormatter made one.</summary>
+[Serializable]
+public class NotASave
+{
+    public static int made;
+    public string level = "Biosphere";
+
+    [OnDeserialized]
+    void Made(StreamingContext context) { made++; }
+}
 
 /// <summary>Issue 3: save points, the main menu's save slots, new game, load, delete and the menu background.</summary>
 public class SaveTests : TestWorld
@@ -307,5 +319,24 @@ public class SaveTests : TestWorld
         Assert.True(m.three.activeSelf);
         Assert.False(m.one.activeSelf || m.two.activeSelf || m.four.activeSelf || m.five.activeSelf);
         Assert.Same(m.escapedLogo, m.logo.sprite);
+    }
+
+    [Fact]
+    public void SlotFileHoldingAnotherTypeIsRefusedBesideAGameSave()
+    {
+        SaveInLevel(1, "0", null, "EnteredBiosphere");
+        NotASave.made = 0;
+        using (FileStream f = File.Create(Path.Combine(dataPath, "savefile_2.inc")))
+            new BinaryFormatter().Serialize(f, new NotASave());
+        PlayerPrefs.SetInt("PrevSaveFile", 2);
+
+        // The menu background, the slot and choosing the slot read the file: the other type is never made.
+        MainMenu(1, 2);
+        Frames(1);
+        Assert.Equal("Chapter Two", Slot(1).chapterText.text);
+        GameObject.Find("File2").GetComponent<Button>().onClick.Invoke();
+        Engine.Run(1.2f);
+        Assert.Equal(0, NotASave.made);
+        Assert.All(Engine.Errors, e => Assert.IsType<SerializationException>(e));
     }
 }
