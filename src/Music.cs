@@ -69,6 +69,12 @@ public class Music : MonoBehaviour
     {
         if(newMusic != null)
         {
+            // Only one song fades out at a time: one still fading from an earlier switch stops, as in Play.
+            if(lastMusic != null)
+            {
+                lastMusic.source.Stop();
+                lastMusic.source.volume = 0;
+            }
             oldMusic = newMusic;
             lastMusic = newMusic;
             newMusic = null;

@@ -112,6 +112,16 @@ public class SoundTests : TestWorld
         music.StopMusic();
         Assert.False(songs.sounds[3].source.isPlaying);
         Assert.True(music.IsNewMusicNull());
+
+        // Fading out while the song before is still fading out: that one goes quiet too.
+        AudioSource looped = songs.sounds[3].source;
+        music.Play("Boss Looped");
+        Engine.Run(1f);
+        music.Play("Boss");
+        Engine.Run(0.2f);
+        music.FadeOut();
+        Engine.Run(1f);
+        Assert.True(!looped.isPlaying || looped.volume <= 0f);
         Assert.Empty(Engine.Errors);
     }
 
