@@ -72,6 +72,7 @@ public class FadeToBlack : MonoBehaviour
         prevMethod = method;
         image.color = new Color(1f, 1f, 1f, 0f);
         on = true;
+        back = false;
     }
 
     public void QuickOut()
@@ -92,6 +93,7 @@ public class FadeToBlack : MonoBehaviour
         prevSceneName = sceneName;
         image.color = new Color(0f, 0f, 0f, 0f);
         on = true;
+        back = false;
         fast = 2f;
     }
 

@@ -258,4 +258,24 @@ public class StoryTests : TestWorld
         Assert.True(set.night[0].activeSelf);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void WhiteFadeStartedWhileTheSceneFadesInStillStartsJimmysChase()
+    {
+        Level("Jimmy Chase", () =>
+        {
+            FadeAndSaving();
+            var jimmy = new GameObject("Jimmy");
+            jimmy.SetActive(false);
+            new GameObject("JimmyEnabler").AddComponent<ObjectEnabler>().objectToEnable = jimmy;
+            new GameObject("JimmyLarge");
+            new GameObject("Speaker", typeof(SpriteRenderer)).AddComponent<SceneEvents>();
+        });
+        Frames(2);
+        // The cutscene's event comes while the screen still fades in from black after the load.
+        GameObject.Find("Speaker").SendMessage("JimmyChaseStart");
+        Engine.Run(1.1f);
+        Assert.NotNull(GameObject.Find("Jimmy"));
+        Assert.Empty(Engine.Errors);
+    }
 }
