@@ -19,7 +19,7 @@ public class MenuNavigation : MonoBehaviour, IPointerEnterHandler
     {
         if (clickWithInput != "")
         {
-            if (InputManager.GetButton(clickWithInput, PlayerID.One) || InputManager.GetButton(clickWithInput, PlayerID.Two) || InputManager.GetButton(clickWithInput, PlayerID.Three) || InputManager.GetButton(clickWithInput, PlayerID.Four))
+            if (InputManager.GetButtonDown(clickWithInput, PlayerID.One) || InputManager.GetButtonDown(clickWithInput, PlayerID.Two) || InputManager.GetButtonDown(clickWithInput, PlayerID.Three) || InputManager.GetButtonDown(clickWithInput, PlayerID.Four))
             {
                 if (GetComponent<Button>().interactable) {
                     FindObjectOfType<MenuNavigator>().selected = GetComponent<MenuNavigation>();

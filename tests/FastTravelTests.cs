@@ -167,7 +167,13 @@ public class FastTravelTests : TestWorld
         Engine.Run(0.6f);
         Assert.Equal(x, bob.transform.position.x, 2);
 
-        Press("UI_Cancel");
+        // Cancel held down for a few frames clicks the back button once.
+        int backClicks = 0;
+        list.transform.Find("BackButton").GetComponent<Button>().onClick.AddListener(() => backClicks++);
+        InputManager.Hold("UI_Cancel", PlayerID.One, true);
+        Frames(3);
+        InputManager.Hold("UI_Cancel", PlayerID.One, false);
+        Assert.Equal(1, backClicks);
         Assert.False(Object.FindObjectOfType<PauseMenu>().inGameMenus);
         Assert.True(list.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("out"));
         Assert.True(GameManager.GetInstance().talkFrozen);
