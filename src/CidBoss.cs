@@ -48,8 +48,7 @@ public class CidBoss : MonoBehaviour
                 {
                     StartCoroutine(QuickShot());
                 }
-
-                if (noAttackTimer <= 0)
+                else if (noAttackTimer <= 0)
                 {
                     ChooseAttack();
                 }

@@ -305,10 +305,10 @@ public class DruggedCultist : MonoBehaviour
                 windCol.enabled = true;
                 windParticles.Play();
             }
-            // This always overrides velocity, so the spin never moves the boss vertically.
+            // Only the horizontal speed is set, so the jump still rises to its peak.
             // spinningTongueAcc swings between about -1 and 1, which gives a horizontal speed
             // between -10 and 10.
-            rb.velocity = new Vector2(spinningTongueSpeed * spinningTongueAcc, 0f);
+            rb.velocity = new Vector2(spinningTongueSpeed * spinningTongueAcc, rb.velocity.y);
             // Left of x = 87 it speeds up toward the right. Right of x = 114 it slows and then
             // reverses. This eases the boss back and forth between the two edges.
             if (base.transform.position.x < 87f && spinningTongueAcc < 1f)
@@ -506,8 +506,8 @@ public class DruggedCultist : MonoBehaviour
         if (downedHits <= 0)
         {
             overallHealth--;
-            // phase is read after BackNormal and StartPhase2. So a knockdown that starts phase 2
-            // also reaches the phase 2 branch below, which calls StartPhase2 again.
+            // The phase 2 branch is an else, so a knockdown that starts phase 2 calls StartPhase2
+            // only once.
             if (phase == 1)
             {
                 BackNormal();
@@ -516,7 +516,7 @@ public class DruggedCultist : MonoBehaviour
                     StartPhase2();
                 }
             }
-            if (phase == 2)
+            else if (phase == 2)
             {
                 if (overallHealth == 0)
                 {

@@ -284,7 +284,7 @@ public class GrodaBoss : MonoBehaviour
             // Horizontal speed is 10 * acc, and acc stays in about [-1, 1]. Past x 114 acc falls
             // by 1 per second, so the turn from +10 to -10 takes about 2 s; past x 87 it climbs
             // back.
-            rb.velocity = new Vector2(spinningTongueSpeed * spinningTongueAcc, 0);
+            rb.velocity = new Vector2(spinningTongueSpeed * spinningTongueAcc, rb.velocity.y);
             if(transform.position.x < 87 && spinningTongueAcc < 1)
             {
                 spinningTongueAcc += Time.deltaTime;
@@ -504,7 +504,7 @@ public class GrodaBoss : MonoBehaviour
                     StartPhase2();
                 }
             }
-            if(phase == 2)
+            else if(phase == 2)
             {
                 if(overallHealth == 0)
                 {

@@ -750,10 +750,10 @@ public class QPieBoss : MonoBehaviour
 
     void Shout()
     {
-        // Passing a new enumerator to StopCoroutine matches no running coroutine, so an earlier
-        // ShoutVoice keeps running and the voices can overlap.
-        StopCoroutine(ShoutVoice());
-        StartCoroutine(ShoutVoice());
+        // Started by name, so StopCoroutine can find an earlier ShoutVoice and the voices do not
+        // overlap.
+        StopCoroutine("ShoutVoice");
+        StartCoroutine("ShoutVoice");
         string[] arrayToUse;
         if (GameManager.language == "German")
         {

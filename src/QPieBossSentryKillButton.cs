@@ -26,7 +26,7 @@ public class QPieBossSentryKillButton : MonoBehaviour
             Destroy(transform.parent.gameObject, 0.3f);
             DOTween.To(() => lit.intensity, x => lit.intensity = x, 0, 0.2f);
             GetComponent<SpriteRenderer>().DOFade(0, 0.2f);
-            GetComponentInParent<SpriteRenderer>().DOFade(0, 0.2f);
+            transform.parent.GetComponentInParent<SpriteRenderer>().DOFade(0, 0.2f);
             // The flags are checked separately, so one button with several flags set marks every
             // matching sentry as down.
             if(left)

@@ -41,8 +41,10 @@ public class QPieBossTears : MonoBehaviour
     public void Off()
     {
         // Off does not kill the growth tween, so the size keeps growing until the next On resets
-        // it.
+        // it. The pending OnCo and the fade in are stopped, so tears turned off stay off.
+        StopAllCoroutines();
         eyeCol.enabled = false;
+        GetComponent<SpriteRenderer>().DOKill();
         GetComponent<SpriteRenderer>().DOFade(0, 0.5f);
         GetComponent<BoxCollider2D>().enabled = false;
     }

@@ -178,6 +178,7 @@ public class BossTests : TestWorld
         Assert.False(groda.GetComponent<BoxCollider2D>().enabled);
         Engine.Run(2.1f);
         Assert.True(groda.windCol.enabled && groda.windParticles.isPlaying && Playing(groda.animator, "spintongue") && Playing(groda.grodaSpikes, "up"));
+        Assert.InRange(groda.transform.position.y, 3.2f, 3.4f);
         for (int spin = 0; spin < 3; spin++)
         {
             Until(() => groda.downed);
@@ -215,6 +216,7 @@ public class BossTests : TestWorld
         Assert.False(cultist.GetComponent<BoxCollider2D>().enabled);
         Engine.Run(2.1f);
         Assert.True(cultist.windCol.enabled && Playing(cultist.grodaSpikes, "up"));
+        Assert.InRange(cultist.transform.position.y, 3.2f, 3.4f);
         Until(() => cultist.overallHealth == 0, 1600);
         Assert.Equal(0, cultist.phase);
         Vector3 end = cultist.transform.position;

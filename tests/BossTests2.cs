@@ -312,6 +312,19 @@ public class BossTests2 : TestWorld
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void TearsTurnedOffBeforeTheyHitStayHarmlessAndUnseen()
+    {
+        QPieBossTears tears = QPieArena().leftTears;
+        tears.On();
+        Engine.Run(0.3f);
+        tears.Off();
+        Engine.Run(1.5f);
+        Assert.False(tears.GetComponent<BoxCollider2D>().enabled || tears.eyeCol.enabled);
+        Assert.Equal(0f, tears.GetComponent<SpriteRenderer>().color.a);
+        Assert.Empty(Engine.Errors);
+    }
+
     /// <summary>The Rave Boss arena: the body with two glasses (eyes behind) and close-to-eye detectors, two hands with weak spots.</summary>
     static RaveBoss RaveArena()
     {
