@@ -24,6 +24,8 @@ public class RaveBoss : MonoBehaviour
     Vector2 chosenHandOriginalPos;
     Vector2 leftHandOriginalPos;
     Vector2 rightHandOriginalPos;
+    Vector2 leftHandCoverPos;
+    Vector2 rightHandCoverPos;
     float handAttackTimer = 7f;
     float handFallDownTimer;
     float handReturnTimer;
@@ -177,7 +179,7 @@ public class RaveBoss : MonoBehaviour
                     handReturnTimer -= Time.deltaTime;
                     if (handReturnTimer <= 0)
                     {
-                        SetHandPose(chosenHand, flatHandSprite);
+                        SetHandPose(chosenHand, handSprite);
                         HandReturn();
                     }
                 }
@@ -238,10 +240,10 @@ public class RaveBoss : MonoBehaviour
                 }
             }
         }
-        if (!chasingErn && !eyeCover)
+        if (!chasingErn && !eyeCover && !handAttacking)
         {
-            // The chase starts only when Ern is above y 14 and flying. Its condition is checked
-            // separately, so it can take over chosenHand during a slam.
+            // The chase starts only when Ern is above y 14 and flying, and not during a slam, so
+            // it never takes over chosenHand from one.
             if(ern.transform.position.y > 14)
             {
                 if (ern.GetComponent<PlayerMovement>().isFlying)
@@ -292,18 +294,20 @@ public class RaveBoss : MonoBehaviour
                 {
                     eyeCover = true;
 
-                    // The current hand positions are saved as the new originals, so the hands
+                    // The current hand positions are saved apart from the originals, so the hands
                     // return to wherever they were when the cover started.
-                    rightHandOriginalPos = rightHand.transform.position;
-                    leftHandOriginalPos = leftHand.transform.position;
+                    rightHandCoverPos = rightHand.transform.position;
+                    leftHandCoverPos = leftHand.transform.position;
                     rightHand.transform.position = rightGlass.transform.position;
                     leftHand.transform.position = leftGlass.transform.position;
                     SetHandPose(leftHand, coverHandSprite);
                     SetHandPose(rightHand, coverHandSprite);
-                    // chosenHand must have been set by an earlier attack, or this line has nothing
-                    // to stop.
-                    chosenHand.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
-                    chosenHand.GetComponent<BoxCollider2D>().enabled = false;
+                    // chosenHand is set by an earlier attack; before any, there is nothing to stop.
+                    if (chosenHand != null)
+                    {
+                        chosenHand.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+                        chosenHand.GetComponent<BoxCollider2D>().enabled = false;
+                    }
                 }
             }
         }
@@ -311,8 +315,8 @@ public class RaveBoss : MonoBehaviour
         {
             SetHandPose(leftHand, handSprite);
             SetHandPose(rightHand, handSprite);
-            rightHand.transform.position = rightHandOriginalPos;
-            leftHand.transform.position = leftHandOriginalPos;
+            rightHand.transform.position = rightHandCoverPos;
+            leftHand.transform.position = leftHandCoverPos;
             // A slam that was in its falling stage is restarted, because the fall needs its
             // collider and pose set again.
             if(handAttackingStage == 3)
@@ -372,6 +376,7 @@ public class RaveBoss : MonoBehaviour
             chosenHand = leftHand;
             chosenHandOriginalPos = leftHandOriginalPos;
         }
+        chosenHandBottomPos = chosenHand.transform.Find("BottomPos").gameObject;
         //puts hand in chase pose
         chosenHand.GetComponent<SpriteRenderer>().sprite = openHandSprite;
         chasingErnStage = 1;

@@ -478,6 +478,45 @@ public class BossTests2 : TestWorld
     }
 
     [Fact]
+    public void ASlamEndsBeforeErnIsChasedAndTheHandsKeepTheirRestSpots()
+    {
+        UnityEngine.Random.InitState(13);
+        GameManager.lastCharacter = "Ern";
+        RaveBoss r = RaveArena();
+        Transform left = r.leftHand.transform, right = r.rightHand.transform;
+        Put(GameObject.Find("Rick").transform, new Vector3(130f, GameManager.rickHeight, 0f));
+
+        // All heroes are left, so the left hand slams; while it is up, Bob breaks the left glass and the
+        // hands cover the eyes for a moment.
+        Until(() => left.position.y >= 29.5f, 400);
+        for (int i = 0; i < 3; i++) Bounce(GameObject.Find("Bob"), r.leftGlass.transform);
+        Assert.True(r.leftGlass.eye.activeSelf);
+
+        // Ern flies up on the right during the slam: the right hand chases him only once the left one is home.
+        Put(GameObject.Find("Ern").transform, new Vector3(145f, GameManager.ernHeight, 0f));
+        Frames(10);
+        Hold("Jump", true);
+        Frames(10);
+        Hold("Jump", false);
+        Engine.Step();
+        InputManager.Press("Jump", PlayerID.One);
+        Engine.Step();
+        Hold("Vertical", true);
+        Until(() => right.GetComponent<SpriteRenderer>().sprite == r.openHandSprite, 400);
+        Hold("Vertical", false);
+        Assert.True(Vector2.Distance(left.position, new Vector2(125f, 10f)) < 0.5f);
+        Until(() => !Pm("Ern").isFlying, 100);
+
+        // Falling rocks: each hand lands in turn, then both go back to their rest spots.
+        float lowest = 10f;
+        Until(() => Clones("Rock") == 1, 600);
+        Until(() => (lowest = Mathf.Min(lowest, right.position.y)) < 2f && Vector2.Distance(right.position, new Vector2(150f, 10f)) < 0.5f
+            && Vector2.Distance(left.position, new Vector2(125f, 10f)) < 0.5f, 400);
+        Assert.True(lowest > -1f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void OnlyCharactersCrackTheGlassOneLevelABounceAndTheEyeShowsAtZero()
     {
         RaveBossGlass glass = null;
