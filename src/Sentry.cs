@@ -212,13 +212,15 @@ public class Sentry : MonoBehaviour
                     kill = false;
                 }
                 // A new spot turns the light red, starts a 0.4 second countdown and stops the
-                // light moving until EnableMoving.
+                // light moving until EnableMoving. The last spot's EnableMoving, still pending
+                // when a kill spots again at once, is cancelled so it cannot end this countdown.
                 if (CheckPlayerSight(col.gameObject) && checkAndKillTimer <= 0) {
                     lastPlayer = col.gameObject;
                     lightSource.color = Color.red;
                     checkAndKillTimer = 0.4f;
 
                     moving = false;
+                    CancelInvoke("EnableMoving");
                     Invoke("EnableMoving", 0.4f);
                 }
             }

@@ -14,6 +14,7 @@ public class HazardTests : TestWorld
     [Fact]
     public void SentrySpotsAHeroOnlyWithAClearLine()
     {
+        GameManager.heartsUnlocked = 3;
         Sentry sentry = null;
         BoxCollider2D ledge = null;
         Level("Life Inc", () =>
@@ -53,6 +54,16 @@ public class HazardTests : TestWorld
         Assert.Equal(Lamp, sentry.lightSource.color);
         SteamUserStats.GetAchievement("Phew", out bool phew);
         Assert.True(phew);
+
+        // A sentry that only hurts keeps hurting a hero who stays in its light, and gives no Phew.
+        sentry.onlyHurt = true;
+        SteamUserStats.ClearAchievement("Phew");
+        ledge.enabled = false;
+        Engine.Run(2.5f);
+        SteamUserStats.GetAchievement("Phew", out phew);
+        Assert.False(phew);
+        Assert.Equal(1, bob.hearts);
+        sentry.onlyHurt = false;
 
         // Spotted and still in sight when the countdown ends: killed.
         ledge.enabled = false;
