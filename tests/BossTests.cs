@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The boss fights of issue 12 (Groda, the drugged cultist, Cid) from the call that starts them to their end,
+/// The boss fights of Groda, the drugged cultist and Cid from the call that starts them to their end,
 /// hit by heroes placed on their colliders and by Mike's bullets, then the rules the fights rest on.
 /// </summary>
 public class BossTests : TestWorld

@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Co-op: joining and picking heroes in the join menu (Joining, CharacterSelection), then the level
-/// giving each hero its player's device and making the free hero a bot (issue 5).
+/// giving each hero its player's device and making the free hero a bot.
 /// </summary>
 public class CoopTests : TestWorld
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8, talking: the conversation data, a conversation played with Talk, NPC ranges, dialogue
+/// Talking: the conversation data, a conversation played with Talk, NPC ranges, dialogue
 /// triggers and dialogue picked by events.
 /// </summary>
 public class DialogueTests : TestWorld

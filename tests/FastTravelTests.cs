@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 11, fast travel: stations unlocking with "Chapter 4", the list a station opens, travelling through
+/// Fast travel: stations unlocking with "Chapter 4", the list a station opens, travelling through
 /// the "FastTravel" scene, and closing the list.
 /// </summary>
 public class FastTravelTests : TestWorld

@@ -6,7 +6,7 @@ using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 14: searchlights, guards, glass pipes, lifts, platforms, buttons and secrets.</summary>
+/// <summary>Searchlights, guards, glass pipes, lifts, platforms, buttons and secrets.</summary>
 public class HazardTests : TestWorld
 {
     static readonly Color Lamp = new Color(1f, 0.9f, 0.5f, 1f);

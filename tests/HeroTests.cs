@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The heroes' controller (PlayerMovement) driven by input actions, physics steps and trigger
-/// messages, with the camera that follows them (issue 6).
+/// messages, with the camera that follows them.
 /// </summary>
 public class HeroTests : TestWorld
 {

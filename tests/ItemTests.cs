@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 9: quests, fruits and rings, key parts, rescued animals and carried drinks.</summary>
+/// <summary>Quests, fruits and rings, key parts, rescued animals and carried drinks.</summary>
 public class ItemTests : TestWorld
 {
     /// <summary>A trigger pickup with the tag the hero's trigger code looks for, on a round collider.</summary>

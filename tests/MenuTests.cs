@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 4: options pages, menu navigation, pause menu and quitting.</summary>
+/// <summary>Options pages, menu navigation, pause menu and quitting.</summary>
 public class MenuTests : TestWorld
 {
     OptionsMenu options;

@@ -22,7 +22,7 @@ public class NotASave
     void Made(StreamingContext context) { made++; }
 }
 
-/// <summary>Issue 3: save points, the main menu's save slots, new game, load, delete and the menu background.</summary>
+/// <summary>Save points, the main menu's save slots, new game, load, delete and the menu background.</summary>
 public class SaveTests : TestWorld
 {
     /// <summary>Saving on the level's GameManager, with the saving icon canvas the levels have.</summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Single player: switching heroes and input devices, follow me, wait-up signs and button prompts (issue 7).
+/// Single player: switching heroes and input devices, follow me, wait-up signs and button prompts.
 /// </summary>
 public class SinglePlayerTests : TestWorld
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using Xunit;
 
-/// <summary>Issue 15: sound effects, music and achievements.</summary>
+/// <summary>Sound effects, music and achievements.</summary>
 public class SoundTests : TestWorld
 {
     static Sound Sound(string name, float length, float volume, bool loop, float pitchRange = 0f, AudioMixerGroup group = null)

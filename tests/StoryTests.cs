@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 10: scene state on load, function triggers, cutscene events, level exits and the debug console.</summary>
+/// <summary>Scene state on load, function triggers, cutscene events, level exits and the debug console.</summary>
 public class StoryTests : TestWorld
 {
     /// <summary>The level parts a fade or a scene change needs: FadeToBlack on the Canvas, the pause menu and Saving.</summary>

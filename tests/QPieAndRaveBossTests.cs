@@ -10,10 +10,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Boss fights (2): Q-Pie and Rave (issue 13), run by their own timers, coroutines, physics and
+/// The boss fights of Q-Pie and Rave, run by their own timers, coroutines, physics and
 /// trigger messages from their start to their end, with the heroes' hits scripted.
 /// </summary>
-public class BossTests2 : TestWorld
+public class QPieAndRaveBossTests : TestWorld
 {
 
     static GameObject Prefab(string name, params Type[] components)
