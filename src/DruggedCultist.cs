@@ -131,7 +131,7 @@ public class DruggedCultist : MonoBehaviour
     private void Land()
     {
         rb.bodyType = RigidbodyType2D.Static;
-        animator.SetBool("jumping", value: false);
+        animator.SetBool("jumping", false);
         // The first landing of the fight plays no sound and gives no camera shake.
         if (landedOnce)
         {
@@ -157,19 +157,17 @@ public class DruggedCultist : MonoBehaviour
             {
                 FindObjectOfType<CameraZoomEffect>().Back();
                 FindObjectOfType<AudioManager>().RemoveLowpass();
-                GameObject[] allCharacters = GameManager.GetAllCharacters();
-                foreach (GameObject gameObject in allCharacters)
+                foreach (GameObject character in GameManager.GetAllCharacters())
                 {
-                    gameObject.GetComponent<PlayerMovement>().offScreenCharacter = false;
+                    character.GetComponent<PlayerMovement>().offScreenCharacter = false;
                 }
-                GameObject[] array = GameObject.FindGameObjectsWithTag("character");
-                foreach (GameObject gameObject2 in array)
+                foreach (GameObject character in GameObject.FindGameObjectsWithTag("character"))
                 {
-                    if (gameObject2 != FindObjectOfType<GameManager>().currentCharacterGO)
+                    if (character != FindObjectOfType<GameManager>().currentCharacterGO)
                     {
-                        gameObject2.GetComponent<NPC>().WalkABitCustom("left", 30f);
-                        gameObject2.GetComponent<PlayerMovement>().dontPlayDeathSound = true;
-                        gameObject2.layer = 20;
+                        character.GetComponent<NPC>().WalkABitCustom("left", 30f);
+                        character.GetComponent<PlayerMovement>().dontPlayDeathSound = true;
+                        character.layer = 20;
                     }
                 }
                 choosingCharacter = false;
@@ -190,16 +188,14 @@ public class DruggedCultist : MonoBehaviour
             {
                 jumpTimer -= Time.deltaTime;
             }
-            // When both timers have run out, ChooseAttack sets attacking. The hop below still runs
-            // on this frame, because it checks a cached value, so the rising jump comes from Jump
-            // with straightup set.
+            // An attack can start only on the ground once the hop pause has also run out.
             if (noAttackTimer <= 0f && isGrounded && jumpTimer <= 0f)
             {
                 ChooseAttack();
             }
             if (jumpTimer <= 0f && noAttackTimer > 0f && !attacking)
             {
-                Jump(straightup: false, 50);
+                Jump(false, 50);
                 jumpTimer = 0.5f;
             }
             // On every phase 1 landing the boss picks a player. A target closer than 20 units gets
@@ -207,17 +203,17 @@ public class DruggedCultist : MonoBehaviour
             // until the animation is done.
             if (!wasGrounded && isGrounded && !attacking)
             {
-                GameObject gameObject3 = PickTarget();
-                if (Vector2.Distance(gameObject3.transform.position, base.transform.position) < 20f)
+                GameObject target = PickTarget();
+                if (Vector2.Distance(target.transform.position, transform.position) < 20f)
                 {
-                    FlipTowards(gameObject3);
+                    FlipTowards(target);
                     animator.Play("tongueattack");
                     audioManager.Play("GrodaTongueAttack");
                     jumpTimer = 1.3f;
                 }
                 else
                 {
-                    FlipTowards(gameObject3);
+                    FlipTowards(target);
                     animator.Play("shuriken");
                     audioManager.Play("GrodaShuriken");
                     audioManager.Play("GrodaSwooshSwoosh");
@@ -229,17 +225,17 @@ public class DruggedCultist : MonoBehaviour
         // turns Kinematic with no vertical speed and hovers at that height.
         if (jumpsearching)
         {
-            if (base.transform.position.x > jumpsearchPlayer.position.x)
+            if (transform.position.x > jumpsearchPlayer.position.x)
             {
                 rb.velocity = new Vector2(-20f, rb.velocity.y);
             }
-            if (base.transform.position.x < jumpsearchPlayer.position.x)
+            if (transform.position.x < jumpsearchPlayer.position.x)
             {
                 rb.velocity = new Vector2(20f, rb.velocity.y);
             }
             // The boss is within 1 unit horizontally and no longer rising, so it starts the arm
             // stretch and stops searching.
-            if (base.transform.position.x < jumpsearchPlayer.position.x + 1f && base.transform.position.x > jumpsearchPlayer.position.x - 1f && rb.velocity.y <= 0f)
+            if (transform.position.x < jumpsearchPlayer.position.x + 1f && transform.position.x > jumpsearchPlayer.position.x - 1f && rb.velocity.y <= 0f)
             {
                 StartCoroutine(ExtendArmsAttack());
                 jumpsearching = false;
@@ -254,15 +250,15 @@ public class DruggedCultist : MonoBehaviour
         // between 78 and 80.
         if (rockAttackJumping)
         {
-            if (base.transform.position.x > 79f)
+            if (transform.position.x > 79f)
             {
                 rb.velocity = new Vector2(-20f, rb.velocity.y);
             }
-            if (base.transform.position.x < 79f)
+            if (transform.position.x < 79f)
             {
                 rb.velocity = new Vector2(20f, rb.velocity.y);
             }
-            if (base.transform.position.x < 80f && base.transform.position.x > 78f)
+            if (transform.position.x < 80f && transform.position.x > 78f)
             {
                 StartCoroutine(RainRocksAttack());
                 rockAttackJumping = false;
@@ -298,7 +294,7 @@ public class DruggedCultist : MonoBehaviour
             // body and the wind collider turns on.
             if (rb.velocity.y < 0f)
             {
-                animator.SetBool("jumping", value: false);
+                animator.SetBool("jumping", false);
                 animator.Play("spintongue");
                 rb.velocity = new Vector2(rb.velocity.x, 0f);
                 rb.bodyType = RigidbodyType2D.Kinematic;
@@ -311,11 +307,11 @@ public class DruggedCultist : MonoBehaviour
             rb.velocity = new Vector2(spinningTongueSpeed * spinningTongueAcc, rb.velocity.y);
             // Left of x = 87 it speeds up toward the right. Right of x = 114 it slows and then
             // reverses. This eases the boss back and forth between the two edges.
-            if (base.transform.position.x < 87f && spinningTongueAcc < 1f)
+            if (transform.position.x < 87f && spinningTongueAcc < 1f)
             {
                 spinningTongueAcc += Time.deltaTime;
             }
-            if (base.transform.position.x > 114f && spinningTongueAcc > -1f)
+            if (transform.position.x > 114f && spinningTongueAcc > -1f)
             {
                 spinningTongueAcc -= Time.deltaTime;
             }
@@ -343,7 +339,7 @@ public class DruggedCultist : MonoBehaviour
     private void ExtendArmsStart()
     {
         jumpsearchPlayer = PickTarget().transform;
-        Jump(straightup: true, 60);
+        Jump(true, 60);
         attacking = true;
         jumpsearching = true;
     }
@@ -352,13 +348,13 @@ public class DruggedCultist : MonoBehaviour
     {
         rockAttackJumping = true;
         attacking = true;
-        Jump(straightup: true, 30);
+        Jump(true, 30);
     }
 
     private IEnumerator ExtendArmsAttack()
     {
         rb.bodyType = RigidbodyType2D.Static;
-        animator.SetBool("jumping", value: false);
+        animator.SetBool("jumping", false);
         animator.Play("armstretch");
         audioManager.Play("GrodaArmExtend");
         yield return new WaitForSeconds(5f);
@@ -374,7 +370,7 @@ public class DruggedCultist : MonoBehaviour
         // Static body, so the boss holds still in the air while it meditates.
         rb.bodyType = RigidbodyType2D.Static;
         rainingRocks = true;
-        animator.SetBool("jumping", value: false);
+        animator.SetBool("jumping", false);
         animator.Play("meditate");
         audioManager.Play("GrodaRainRocks");
         // 40 rocks, one every 0.4 s, so the rain lasts about 16 s.
@@ -383,7 +379,7 @@ public class DruggedCultist : MonoBehaviour
         {
             // The integer overload of Random.Range excludes the maximum, so rocks spawn at whole x
             // values from 72 to 131.
-            GameObject rrock = Object.Instantiate(rockPre, new Vector2(Random.Range(72, 132), 47.5f), default(Quaternion));
+            GameObject rrock = Instantiate(rockPre, new Vector2(Random.Range(72, 132), 47.5f), new Quaternion());
             Rigidbody2D rockrb = rrock.GetComponent<Rigidbody2D>();
             rockrb.angularVelocity = 400f;
             rockrb.velocity = new Vector2(0f, -30f);
@@ -404,7 +400,7 @@ public class DruggedCultist : MonoBehaviour
     public void Jump(bool straightup, int height)
     {
         rb.bodyType = RigidbodyType2D.Dynamic;
-        animator.SetBool("jumping", value: true);
+        animator.SetBool("jumping", true);
         rb.bodyType = RigidbodyType2D.Dynamic;
         audioManager.Play("GrodaJump");
         if (straightup)
@@ -415,11 +411,11 @@ public class DruggedCultist : MonoBehaviour
         {
             // Near the right edge (past 87.125) hops turn left, near the left edge (under 72.375)
             // they turn right. Between the two, the last direction is kept.
-            if (base.transform.position.x > 87.125f)
+            if (transform.position.x > 87.125f)
             {
                 jumpdir = -1;
             }
-            if (base.transform.position.x < 72.375f)
+            if (transform.position.x < 72.375f)
             {
                 jumpdir = 1;
             }
@@ -466,8 +462,8 @@ public class DruggedCultist : MonoBehaviour
         Time.timeScale = 0.5f;
         phase = 0;
         sp.material = whiteMat;
-        animator.SetBool("downed", value: false);
-        animator.SetBool("downedHit", value: false);
+        animator.SetBool("downed", false);
+        animator.SetBool("downedHit", false);
         audioManager.Play("GrodaFinalDeath");
         yield return new WaitForSecondsRealtime(1f);
         sp.material = normalMat;
@@ -475,15 +471,14 @@ public class DruggedCultist : MonoBehaviour
         FindObjectOfType<GameManager>().noswitch = true;
         GameObject.Find("BossLimits").GetComponent<BoxCollider2D>().enabled = false;
         GameObject.Find("BossLimits2").GetComponent<BoxCollider2D>().enabled = false;
-        GameObject[] allCharacters = GameManager.GetAllCharacters();
-        foreach (GameObject gameObject in allCharacters)
+        foreach (GameObject character in GameManager.GetAllCharacters())
         {
-            gameObject.layer = 9;
+            character.layer = 9;
         }
-        GameObject gameObject2 = GameObject.Find("GrodaAfterFightTrigger");
-        gameObject2.GetComponent<DialogueTrigger>().TriggerDialogue(gameObject2.transform.position);
+        GameObject afterFightTrigger = GameObject.Find("GrodaAfterFightTrigger");
+        afterFightTrigger.GetComponent<DialogueTrigger>().TriggerDialogue(afterFightTrigger.transform.position);
         FindObjectOfType<GameManager>().noswitch = false;
-        animator.SetBool("jumping", value: false);
+        animator.SetBool("jumping", false);
         animator.Play("idle");
         windCol.gameObject.SetActive(false);
         GetComponent<BoxCollider2D>().enabled = false;
@@ -500,7 +495,7 @@ public class DruggedCultist : MonoBehaviour
         {
             StartCoroutine(Flash());
         }
-        animator.SetBool("downedHit", value: true);
+        animator.SetBool("downedHit", true);
         animator.Play("downhit", -1, 0f);
         audioManager.Play("GrodaDownedHit");
         if (downedHits <= 0)
@@ -527,8 +522,8 @@ public class DruggedCultist : MonoBehaviour
                     plrb.velocity = new Vector3(0f, 50f);
                     return;
                 }
-                animator.SetBool("downedHit", value: false);
-                animator.SetBool("downed", value: false);
+                animator.SetBool("downedHit", false);
+                animator.SetBool("downed", false);
                 downed = false;
                 jumpTimer = 2f;
                 noAttackTimer = 10f;
@@ -547,11 +542,11 @@ public class DruggedCultist : MonoBehaviour
 
     private void BackNormal()
     {
-        animator.SetBool("downedHit", value: false);
+        animator.SetBool("downedHit", false);
         animator.Play("idle");
         stageHealth = 10;
         rb.bodyType = RigidbodyType2D.Dynamic;
-        animator.SetBool("downed", value: false);
+        animator.SetBool("downed", false);
         downed = false;
     }
 
@@ -565,7 +560,7 @@ public class DruggedCultist : MonoBehaviour
             {
                 Hit();
             }
-            if (collision.gameObject.transform.position.y > base.transform.position.y)
+            if (collision.gameObject.transform.position.y > transform.position.y)
             {
                 collision.gameObject.GetComponent<PlayerMovement>().noBetterJump = true;
                 collision.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, 20f);
@@ -575,69 +570,65 @@ public class DruggedCultist : MonoBehaviour
 
     private void Flip()
     {
-        if (base.transform.localScale.x == 1f)
+        if (transform.localScale.x == 1f)
         {
-            base.transform.localScale = new Vector3(-1f, 1f, 1f);
+            transform.localScale = new Vector3(-1f, 1f, 1f);
         }
-        else if (base.transform.localScale.x == -1f)
+        else if (transform.localScale.x == -1f)
         {
-            base.transform.localScale = new Vector3(1f, 1f, 1f);
+            transform.localScale = new Vector3(1f, 1f, 1f);
         }
     }
 
     private GameObject PickTarget()
     {
-        // Returns null if no GameManager exists. In the co-op branches, Random.Range(0, 0) returns
-        // 0, so an empty list makes list[index] throw.
+        // In the co-op branches, Random.Range(0, 0) returns 0, so an empty list makes
+        // potentialTargets[index] throw.
         if (GameManager.singleplayer)
         {
             return FindObjectOfType<GameManager>().currentCharacterGO;
         }
         if (GameManager.twoplayercoop)
         {
-            GameObject[] allCharacters = GameManager.GetAllCharacters();
-            List<GameObject> list = new List<GameObject>();
-            GameObject[] array = allCharacters;
-            foreach (GameObject gameObject in array)
+            List<GameObject> potentialTargets = new List<GameObject>();
+            foreach (GameObject character in GameManager.GetAllCharacters())
             {
-                if (!gameObject.GetComponent<PlayerMovement>().isBot && !gameObject.GetComponent<PlayerMovement>().dead)
+                if (!character.GetComponent<PlayerMovement>().isBot && !character.GetComponent<PlayerMovement>().dead)
                 {
-                    list.Add(gameObject);
-                    print("added " + gameObject.name + " as a potential target");
+                    potentialTargets.Add(character);
+                    print("added " + character.name + " as a potential target");
                 }
             }
-            int index = Random.Range(0, list.Count);
-            print(list[index].name);
-            return list[index];
+            int index = Random.Range(0, potentialTargets.Count);
+            print(potentialTargets[index].name);
+            return potentialTargets[index];
         }
         if (!GameManager.singleplayer)
         {
-            GameObject[] allCharacters2 = GameManager.GetAllCharacters();
-            List<GameObject> list2 = new List<GameObject>();
-            GameObject[] array2 = allCharacters2;
-            foreach (GameObject gameObject2 in array2)
+            List<GameObject> potentialTargets = new List<GameObject>();
+            foreach (GameObject character in GameManager.GetAllCharacters())
             {
-                if (!gameObject2.GetComponent<PlayerMovement>().isBot && !gameObject2.GetComponent<PlayerMovement>().dead)
+                if (!character.GetComponent<PlayerMovement>().isBot && !character.GetComponent<PlayerMovement>().dead)
                 {
-                    list2.Add(gameObject2);
+                    potentialTargets.Add(character);
                 }
             }
-            int index2 = Random.Range(0, list2.Count);
-            print(list2[index2].name);
-            return list2[index2];
+            int index = Random.Range(0, potentialTargets.Count);
+            print(potentialTargets[index].name);
+            return potentialTargets[index];
         }
         return null;
     }
 
     private void FlipTowards(GameObject o)
     {
-        if (base.transform.position.x < o.transform.position.x)
+        if (transform.position.x < o.transform.position.x)
         {
-            base.transform.localScale = new Vector2(1f, 1f);
+            transform.localScale = new Vector2(1f, 1f);
         }
-        if (base.transform.position.x > o.transform.position.x)
+        if (transform.position.x > o.transform.position.x)
         {
-            base.transform.localScale = new Vector2(-1f, 1f);
+            transform.localScale = new Vector2(-1f, 1f);
         }
     }
 
@@ -654,8 +645,8 @@ public class DruggedCultist : MonoBehaviour
     private void Shuriken(int dir)
     {
         // Scale is forced to face right before each shot, so the direction comes only from dir.
-        base.transform.localScale = new Vector2(1f, 1f);
-        Object.Instantiate(shurikenPre, new Vector2(base.transform.position.x, base.transform.position.y - 1.3f), default(Quaternion)).GetComponent<Rigidbody2D>().velocity = new Vector2(35 * dir, 0f);
+        transform.localScale = new Vector2(1f, 1f);
+        Instantiate(shurikenPre, new Vector2(transform.position.x, transform.position.y - 1.3f), new Quaternion()).GetComponent<Rigidbody2D>().velocity = new Vector2(35 * dir, 0f);
     }
 
     /// <summary>
@@ -667,7 +658,7 @@ public class DruggedCultist : MonoBehaviour
         phase = 2;
         spinningtongue = true;
         spinningTongueTimer = 10f;
-        Jump(straightup: true, 25);
+        Jump(true, 25);
         GetComponent<BoxCollider2D>().enabled = false;
         Invoke("UpSpikes", 2f);
     }

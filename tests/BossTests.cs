@@ -224,7 +224,7 @@ public class BossTests : TestWorld
         Engine.Run(1.1f);
         Fight(false);
         Assert.Null(GameObject.Find("GrodaAfterFightTrigger"));
-        // The copied removal at the end (src/DruggedCultist.cs:490-491) leaves this component on, but nothing runs on.
+        // The copied removal at the end of FinalDeath (it destroys GrodaBoss components) leaves this component on, but nothing runs on.
         Engine.Run(12f);
         Assert.True(cultist.enabled && cultist.phase == 0 && cultist.overallHealth == 0);
         Assert.Equal(end, cultist.transform.position);
