@@ -11,10 +11,10 @@ public class Achievements : MonoBehaviour
     {
         if (SteamManager.Initialized)
         {
-            bool reward;
-            SteamUserStats.GetAchievement(name, out reward);
+            bool achieved;
+            SteamUserStats.GetAchievement(name, out achieved);
             // Skipping already-earned achievements avoids a redundant StoreStats upload.
-            if (reward == false)
+            if (achieved == false)
             {
                 SteamUserStats.SetAchievement(name);
                 SteamUserStats.StoreStats();
@@ -33,9 +33,9 @@ public class Achievements : MonoBehaviour
     {
         if (SteamManager.Initialized)
         {
-            bool reward;
-            SteamUserStats.GetAchievement(name, out reward);
-            if (reward == true)
+            bool achieved;
+            SteamUserStats.GetAchievement(name, out achieved);
+            if (achieved == true)
             {
                 SteamUserStats.ClearAchievement(name);
                 SteamUserStats.StoreStats();

@@ -129,7 +129,7 @@ public class EventChangesDialogue : MonoBehaviour
         {
             if (GameManager.events.Contains("GreeceGottenMission")) // Checks if you've talked to Grek and accepted his quest.
             {
-                bool d = false;
+                bool foundDrink = false;
                 // Any nonzero carried value counts as the drink. Every carrying character is made
                 // to drop it, so all of them are cleared, not just the first one found.
                 foreach (GameObject c in GameObject.FindGameObjectsWithTag("character")) // Loops through your characters to check if one of them is carrying the magical drink.
@@ -137,14 +137,14 @@ public class EventChangesDialogue : MonoBehaviour
                     // Characters with no entry in carrying are skipped rather than read.
                     if (GameManager.carrying.ContainsKey(c.name))
                     {
-                        if (GameManager.carrying[c.name] != 0)
+                        if (GameManager.carrying[c.name] != (int)Carryable.None)
                         {
-                            d = true;
+                            foundDrink = true;
                             c.GetComponent<PlayerMovement>().Uncarry();
                         }
                     }
                 }
-                if (d) // You've got the drink so Grek looks all thirsty-and-ready-to-go.
+                if (foundDrink) // You've got the drink so Grek looks all thirsty-and-ready-to-go.
                 {
                     GetComponent<NPC>().dialogue = "GreeceFoundDrink";
                     GetComponent<NPC>().individualCharacterDialogue = false;
@@ -159,21 +159,21 @@ public class EventChangesDialogue : MonoBehaviour
             {
                 // Before the mission is accepted, the drink is only detected and is never taken
                 // from the character.
-                bool d = false;
+                bool foundDrink = false;
                 foreach (GameObject c in GameObject.FindGameObjectsWithTag("character")) // Loops through your characters to check if one of them is carrying the magical drink.
                 {
                     if (GameManager.carrying.ContainsKey(c.name))
                     {
-                        if (GameManager.carrying[c.name] != 0)
+                        if (GameManager.carrying[c.name] != (int)Carryable.None)
                         {
-                            d = true;
+                            foundDrink = true;
                         }
                     }
                 }
                 GetComponent<NPC>().dialogue = "GreeceFindDrinkAlreadyHaveDrink";
                 GetComponent<NPC>().individualCharacterDialogue = true;
 
-                if (d)
+                if (foundDrink)
                 {
                     GetComponent<NPC>().dialogue = "GreeceFindDrinkAlreadyHaveDrink";
                     GetComponent<NPC>().individualCharacterDialogue = true;
@@ -231,20 +231,20 @@ public class EventChangesDialogue : MonoBehaviour
             GetComponent<NPC>().dialogue = "BulletFlyOver";
             return;
         }
-        bool d = false;
+        bool foundDrink = false;
         // As with Grek, any nonzero carried value counts and every carrying character drops it.
         foreach (GameObject c in GameObject.FindGameObjectsWithTag("character")) // Loops through your characters to check if one of them is carrying the magical drink.
         {
             if (GameManager.carrying.ContainsKey(c.name))
             {
-                if (GameManager.carrying[c.name] != 0)
+                if (GameManager.carrying[c.name] != (int)Carryable.None)
                 {
-                    d = true;
+                    foundDrink = true;
                     c.GetComponent<PlayerMovement>().Uncarry();
                 }
             }
         }
-        if (d)
+        if (foundDrink)
         {
             GetComponent<NPC>().dialogue = "BulletGottenDrink";
             GetComponent<NPC>().individualCharacterDialogue = false;

@@ -342,7 +342,6 @@ public class GameManager : MonoBehaviour {
         PlayerMovement farRightPM = currentCharacterGO.GetComponent<PlayerMovement>();
         PlayerMovement farLeftPM = currentCharacterGO.GetComponent<PlayerMovement>();
         PlayerMovement middlePM = currentCharacterGO.GetComponent<PlayerMovement>();
-        List<PlayerMovement> charlist = new List<PlayerMovement>();
         foreach (GameObject character in characters) {
             PlayerMovement pm = character.GetComponent<PlayerMovement>();
             if (character.transform.position.x > farRightX) {
@@ -363,9 +362,6 @@ public class GameManager : MonoBehaviour {
             if (character != farRight && character != farLeft) {
                 middle = character;
                 middlePM = pm;
-            }
-            if (!pm.dead) {
-                charlist.Add(character.GetComponent<PlayerMovement>());
             }
         }
         if (direction == "right") {

@@ -22,15 +22,15 @@ public class Joining : MonoBehaviour
     public AudioManager audioManager;
 
     /// <summary>
-    /// Switches every selection bound to input w; an id with no joined selection does nothing.
+    /// Switches every selection bound to inputId; an id with no joined selection does nothing.
     /// </summary>
-    void FindAndSwitch(int w, bool left)
+    void FindAndSwitch(int inputId, bool left)
     {
         //find existing character selection with inputid of and switch
         CharacterSelection[] chars = FindObjectsOfType<CharacterSelection>();
         foreach (CharacterSelection c in chars)
         {
-            if (c.inputid == w)
+            if (c.inputid == inputId)
             {
                 c.Switch(left);
             }

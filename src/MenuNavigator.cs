@@ -15,7 +15,7 @@ public class MenuNavigator : MonoBehaviour
     public MenuNavigation currentDefault;
     public bool navigating = false;
 
-    Vector3 tmpMousePosition;
+    Vector3 lastMousePosition;
     bool cursorLockmov = false;
     public bool onlyCheckNavIfInGameMenu;
     public GenericGamepadProfile linuxGamepadProfileWired;
@@ -100,7 +100,7 @@ public class MenuNavigator : MonoBehaviour
 
     void Start()
     {
-        tmpMousePosition = Input.mousePosition;
+        lastMousePosition = Input.mousePosition;
     }
 
     // Update is called once per frame
@@ -111,21 +111,21 @@ public class MenuNavigator : MonoBehaviour
 
         // When onlyCheckNavIfInGameMenu is set, navigation only runs while an in-game menu or the
         // pause menu is open; this needs a PauseMenu in the scene.
-        bool there = false;
+        bool canNavigate = false;
         if (onlyCheckNavIfInGameMenu)
         {
             if (FindObjectOfType<PauseMenu>().inGameMenus || PauseMenu.open)
             {
-                there = true;
+                canNavigate = true;
             }
             else
             {
-                there = false;
+                canNavigate = false;
             }
         }
         else
         {
-            there = true;
+            canNavigate = true;
         }
 
 
@@ -133,7 +133,7 @@ public class MenuNavigator : MonoBehaviour
 
 
 
-        if (there)
+        if (canNavigate)
         {
             if (InputManager.GetButtonDown("UI_Up", PlayerID.One) || InputManager.GetButtonDown("UI_Up", PlayerID.Two) ||
        InputManager.GetButtonDown("UI_Up", PlayerID.Three) || InputManager.GetButtonDown("UI_Up", PlayerID.Four))
@@ -243,7 +243,7 @@ public class MenuNavigator : MonoBehaviour
 
             // The first mouse change after CheckNav locks the cursor is ignored, because locking
             // the cursor moves its reported position by itself.
-            if (tmpMousePosition != Input.mousePosition)
+            if (lastMousePosition != Input.mousePosition)
             {
                 if (cursorLockmov)
                 {
@@ -252,9 +252,9 @@ public class MenuNavigator : MonoBehaviour
                 else
                 {
                     Cursor.lockState = CursorLockMode.None;
-                    tmpMousePosition = Input.mousePosition;
+                    lastMousePosition = Input.mousePosition;
                 }
-                tmpMousePosition = Input.mousePosition;
+                lastMousePosition = Input.mousePosition;
             }
         }
     }

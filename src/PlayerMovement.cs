@@ -70,7 +70,7 @@ public class PlayerMovement : MonoBehaviour
     public bool forceFly;
     private bool landedOnce;
     private GameObject area;
-    public int carrying = 0;
+    public int carrying = (int)Carryable.None;
     public bool wallJumped;
     float wallJumpTimer;
     float followDistance = 5f;
@@ -203,7 +203,7 @@ public class PlayerMovement : MonoBehaviour
         }
 
         // A stored value of 0 means nothing is being carried.
-        if (GameManager.carrying != null && GameManager.carrying.ContainsKey(gameObject.name) && GameManager.carrying[gameObject.name] != 0)
+        if (GameManager.carrying != null && GameManager.carrying.ContainsKey(gameObject.name) && GameManager.carrying[gameObject.name] != (int)Carryable.None)
         {
             Carry(GameManager.carrying[gameObject.name]);
         }
@@ -302,9 +302,9 @@ public class PlayerMovement : MonoBehaviour
     public void Uncarry()
     {
         ResetCarryEffects();
-        carrying = 0;
+        carrying = (int)Carryable.None;
         transform.Find("carrying").GetComponent<SpriteRenderer>().sprite = null;
-        GameManager.carrying[gameObject.name] = 0;
+        GameManager.carrying[gameObject.name] = (int)Carryable.None;
     }
 
     IEnumerator RickAttack()
@@ -332,9 +332,9 @@ public class PlayerMovement : MonoBehaviour
                 FindObjectOfType<AudioManager>().Play(gameObject.name + "Follow");
             }
             GameObject[] chars = GameObject.FindGameObjectsWithTag("character");
-            GameObject currentClosest = gameObject;
+            GameObject farthest = gameObject;
             float dist = 0;
-            GameObject currentFarthest = gameObject;
+            GameObject other = gameObject;
             foreach (GameObject c in chars)
             {
                 bool cantFollow = false;
@@ -347,19 +347,18 @@ public class PlayerMovement : MonoBehaviour
                     // Every other character follows this one. In two-player co-op the other human
                     // is also made a leader, so it can still drop jump triggers.
                     c.GetComponent<PlayerMovement>().following = gameObject;
-                    // This finds the character farthest away on x, while the loop's
-                    // closest/farthest naming gets traded around as it goes. Once the loop ends,
-                    // the two found characters get follow distances of 10 and 5, so they don't
-                    // stand in the same spot.
+                    // This finds the character farthest away on x and keeps the other one. Once
+                    // the loop ends, the two found characters get follow distances of 10 and 5, so
+                    // they don't stand in the same spot.
                     if (Mathf.Abs(transform.position.x - c.transform.position.x) > dist)
                     {
                         dist = Mathf.Abs(transform.position.x - c.transform.position.x);
-                        currentFarthest = currentClosest;
-                        currentClosest = c;
+                        other = farthest;
+                        farthest = c;
                     }
                     else
                     {
-                        currentFarthest = c;
+                        other = c;
                     }
                     c.GetComponent<PlayerMovement>().follower = true;
                     c.GetComponent<PlayerMovement>().followWalkingLeft = false;
@@ -370,14 +369,14 @@ public class PlayerMovement : MonoBehaviour
                     }
                 }
             }
-            // With only one other character, both ends are the same character and it ends up with
+            // With only one other character, farthest and other are the same character and it ends up with
             // distance 5.
-            if (currentFarthest == gameObject)
+            if (other == gameObject)
             {
-                currentFarthest = currentClosest;
+                other = farthest;
             }
-            currentClosest.GetComponent<PlayerMovement>().followDistance = 10f;
-            currentFarthest.GetComponent<PlayerMovement>().followDistance = 5f;
+            farthest.GetComponent<PlayerMovement>().followDistance = 10f;
+            other.GetComponent<PlayerMovement>().followDistance = 5f;
             leader = true;
         }
         else
@@ -816,12 +815,12 @@ public class PlayerMovement : MonoBehaviour
                 // forced a landing.
                 if (!isGrounded && gameObject.name == "Ern" && !drowning && !shouldWallJump && !cantFlyUntilGrounded && groundedRemember <= 0 && !controllingMike)
                 {
-                    bool f = false;
+                    bool fightingGroda = false;
                     if (sceneName == "Groda's Meadow" && GameManager.GetInstance().grodaFighting)
                     {
-                        f = true;
+                        fightingGroda = true;
                     }
-                    if (sceneName != "Q-Pie Chase" && sceneName != "Jimmy Chase" && !f)
+                    if (sceneName != "Q-Pie Chase" && sceneName != "Jimmy Chase" && !fightingGroda)
                     {
                         if (!slowlyFalling)
                         {
@@ -1146,15 +1145,15 @@ public class PlayerMovement : MonoBehaviour
     {
         // Flying, swimming and pipe gliding hand vertical speed to Move; otherwise Move keeps the
         // rigidbody's current vertical velocity so gravity and jumps are left alone.
-        bool cMV = false;
+        bool canMoveVertically = false;
         if (isFlying || isSwimming || pipeGliding)
         {
-            cMV = true;
+            canMoveVertically = true;
         }
 
         // horizontalMove is scaled by deltaTime here and by 12 inside Move, so walking at runSpeed
         // 40 with a 0.02 s step gives an x velocity of 40 * 0.02 * 12 = 9.6 units per second.
-        Move(horizontalMove * Time.deltaTime, verticalMove * Time.deltaTime, cMV);
+        Move(horizontalMove * Time.deltaTime, verticalMove * Time.deltaTime, canMoveVertically);
 
         if (!isBot)
         {
@@ -1639,17 +1638,16 @@ public class PlayerMovement : MonoBehaviour
 
         if (FindObjectOfType<LevelOptions>() != null && FindObjectOfType<LevelOptions>().dyingRestartsScene)
         {
-            // The name allDead is inverted here: it turns true when a living human player is left.
             // The scene restarts only when no human is alive.
-            bool allDead = false;
+            bool humanAlive = false;
             foreach (GameObject c in GameManager.GetAllCharacters())
             {
                 if (!c.GetComponent<PlayerMovement>().dead && !c.GetComponent<PlayerMovement>().isBot)
                 {
-                    allDead = true;
+                    humanAlive = true;
                 }
             }
-            if (!allDead)
+            if (!humanAlive)
             {
                 FindObjectOfType<FadeToBlack>().StartFadeAndLoadScene(SceneManager.GetActiveScene().name);
                 FindObjectOfType<Music>().FadeOut();
@@ -1776,10 +1774,10 @@ public class PlayerMovement : MonoBehaviour
         if (rednose != null && rednose.activeSelf)
         {
             rednose.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "Props 2";
-            Light2D l = transform.Find("Rednose/RednoseLight1").gameObject.GetComponent<Light2D>();
-            DOTween.To(() => l.intensity, x => l.intensity = x, 0, 0.4f);
-            Light2D l2 = transform.Find("Rednose/RednoseLight2").gameObject.GetComponent<Light2D>();
-            DOTween.To(() => l2.intensity, x => l2.intensity = x, 0, 0.4f);
+            Light2D light1 = transform.Find("Rednose/RednoseLight1").gameObject.GetComponent<Light2D>();
+            DOTween.To(() => light1.intensity, x => light1.intensity = x, 0, 0.4f);
+            Light2D light2 = transform.Find("Rednose/RednoseLight2").gameObject.GetComponent<Light2D>();
+            DOTween.To(() => light2.intensity, x => light2.intensity = x, 0, 0.4f);
         }
         if (walkieTalkie != null)
         {
@@ -2059,7 +2057,7 @@ public class PlayerMovement : MonoBehaviour
         }
 
         // A waterfall rock kills at once. The respawn waits until no human player is alive, using
-        // the same inverted allDead flag as CharacterDeath.
+        // the same check as CharacterDeath.
         if (!isBot && collision.tag == "WaterfallRock")
         {
             CharacterDeath();
@@ -2071,16 +2069,16 @@ public class PlayerMovement : MonoBehaviour
             }
             else
             {
-                bool allDead = false;
+                bool humanAlive = false;
                 foreach (GameObject c in GameManager.GetAllCharacters())
                 {
                     if (!c.GetComponent<PlayerMovement>().dead && !c.GetComponent<PlayerMovement>().isBot)
                     {
-                        allDead = true;
+                        humanAlive = true;
                         print(c.name + " is alive");
                     }
                 }
-                if (!allDead)
+                if (!humanAlive)
                 {
                     FindObjectOfType<FadeToBlack>().StartFade(RespawnWaterfall);
                 }
@@ -2379,11 +2377,10 @@ public class PlayerMovement : MonoBehaviour
         if (collision.tag == "CageDoor")
         {
             cageDoorZone = null;
-            GameObject[] g = GameObject.FindGameObjectsWithTag("EnterPrompt");
-            foreach (GameObject c in g)
+            foreach (GameObject prompt in GameObject.FindGameObjectsWithTag("EnterPrompt"))
             {
-                c.GetComponentInChildren<Animator>().Play("disappear");
-                Destroy(c, 1f);
+                prompt.GetComponentInChildren<Animator>().Play("disappear");
+                Destroy(prompt, 1f);
             }
         }
     }
@@ -2550,8 +2547,8 @@ public class PlayerMovement : MonoBehaviour
                 if (lastInstruction != "right")
                 {
                     lastInstruction = "right";
-                    SentConv conv3 = Lang.GetConv("ControllingMikeWalkRight" + gameObject.name);
-                    FindObjectOfType<GlobalDialogueManager>().StartDialogue(conv3, gameObject);
+                    SentConv conv = Lang.GetConv("ControllingMikeWalkRight" + gameObject.name);
+                    FindObjectOfType<GlobalDialogueManager>().StartDialogue(conv, gameObject);
                 }
             }
             else if(move < 0)
@@ -2559,8 +2556,8 @@ public class PlayerMovement : MonoBehaviour
                 if(lastInstruction != "left")
                 {
                     lastInstruction = "left";
-                    SentConv conv3 = Lang.GetConv("ControllingMikeWalkLeft" + gameObject.name);
-                    FindObjectOfType<GlobalDialogueManager>().StartDialogue(conv3, gameObject);
+                    SentConv conv = Lang.GetConv("ControllingMikeWalkLeft" + gameObject.name);
+                    FindObjectOfType<GlobalDialogueManager>().StartDialogue(conv, gameObject);
                 }
             }
         }
@@ -2571,8 +2568,8 @@ public class PlayerMovement : MonoBehaviour
         if (!FindObjectOfType<GlobalDialogueManager>().isTalking)
         {
             lastInstruction = "jump";
-            SentConv conv4 = Lang.GetConv("ControllingMikeJump" + gameObject.name);
-            FindObjectOfType<GlobalDialogueManager>().StartDialogue(conv4, gameObject);
+            SentConv conv = Lang.GetConv("ControllingMikeJump" + gameObject.name);
+            FindObjectOfType<GlobalDialogueManager>().StartDialogue(conv, gameObject);
         }
     }
 

@@ -458,22 +458,22 @@ public class SceneEvents : MonoBehaviour
 
     private void DisableCutsceneOverlay()
     {
-        GameObject.Find("CutsceneOverlay").GetComponent<SpriteRenderer>().DOFade(0f, 0.5f); ;
+        GameObject.Find("CutsceneOverlay").GetComponent<SpriteRenderer>().DOFade(0f, 0.5f);
     }
     private void EnableCutsceneOverlay()
     {
-        GameObject.Find("CutsceneOverlay").GetComponent<SpriteRenderer>().DOFade(1f, 0.5f); ;
+        GameObject.Find("CutsceneOverlay").GetComponent<SpriteRenderer>().DOFade(1f, 0.5f);
     }
 
     private void GreeceUncarryDrink()
     {
-        foreach (GameObject item in GameObject.FindGameObjectsWithTag("character"))
+        foreach (GameObject character in GameObject.FindGameObjectsWithTag("character"))
         {
             // Only characters carrying a nonzero entry are uncarried. Names with no entry in the
             // carrying map are skipped.
-            if (GameManager.carrying.ContainsKey(item.name) && GameManager.carrying[item.name] != 0)
+            if (GameManager.carrying.ContainsKey(character.name) && GameManager.carrying[character.name] != (int)Carryable.None)
             {
-                item.GetComponent<PlayerMovement>().Uncarry();
+                character.GetComponent<PlayerMovement>().Uncarry();
             }
         }
     }

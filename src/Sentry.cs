@@ -17,7 +17,7 @@ public class Sentry : MonoBehaviour
     float checkAndKillTimer;
     bool kill;
 
-    [HeaderAttribute("Constant Spinning")]
+    [Header("Constant Spinning")]
     public bool constantSpinning;
     public float constantSpinningSpeed;
     public bool twoAngles;
@@ -251,9 +251,9 @@ public class Sentry : MonoBehaviour
     /// Casts a 30-unit ray towards the character; walls on the layer mask block sight because the
     /// first hit must be tagged character.
     /// </summary>
-    bool CheckPlayerSight(GameObject col) {
+    bool CheckPlayerSight(GameObject character) {
         Vector3 start = this.transform.position;
-        Vector3 direction = (col.transform.position - this.transform.position).normalized;
+        Vector3 direction = (character.transform.position - this.transform.position).normalized;
         float distance = 30f;
         
         Debug.DrawRay(start, direction * distance, Color.red);
@@ -273,14 +273,14 @@ public class Sentry : MonoBehaviour
         }
     }
 
-    [HeaderAttribute("Flicker")]
+    [Header("Flicker")]
     public bool flicker;
     public float flickerOnTime;
     public float flickerOffTime;
     float flickerOnTimer;
     float flickerOffTimer;
 
-    [HeaderAttribute("Path")]
+    [Header("Path")]
     public bool path;
     public Vector2 pathPosition1;
     public Vector2 pathPosition2;
