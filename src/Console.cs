@@ -37,7 +37,7 @@ public class Console : MonoBehaviour
         {
             if (prevConsole.text.Length > 6 && prevConsole.text.Substring(0, 4) == "load")
             {
-                string scene = prevConsole.text.ToString().Substring(5);
+                string scene = prevConsole.text.Substring(5);
                 if (Application.CanStreamedLevelBeLoaded(scene))
                 {
                     FindObjectOfType<Saving>().LoadScene(scene);
@@ -50,13 +50,13 @@ public class Console : MonoBehaviour
             }
             if (prevConsole.text.Length > 7 && prevConsole.text.Substring(0, 5) == "event")
             {
-                string eventName = prevConsole.text.ToString().Substring(6);
+                string eventName = prevConsole.text.Substring(6);
                 GameManager.AddEvent(eventName);
                 print("DEBUG: Added event " + eventName);
             }
             if (prevConsole.text.Length > 13 && prevConsole.text.Substring(0, 11) == "deleteevent")
             {
-                string eventName = prevConsole.text.ToString().Substring(12);
+                string eventName = prevConsole.text.Substring(12);
                 GameManager.events.Remove(eventName);
                 print("DEBUG: Removed event " + eventName);
             }

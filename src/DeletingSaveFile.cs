@@ -38,15 +38,15 @@ public class DeletingSaveFile : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         if (!up)
         {
             timer += Time.deltaTime;
-            if ((timer >= 0 && timer < 1))
+            if (timer >= 0 && timer < 1)
             {
                 text.text = "3";
             }
-            if ((timer >= 1 && timer < 2))
+            if (timer >= 1 && timer < 2)
             {
                 text.text = "2";
             }
-            if ((timer >= 2 && timer < 3))
+            if (timer >= 2 && timer < 3)
             {
                 text.text = "1";
             }

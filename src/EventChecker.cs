@@ -138,11 +138,11 @@ public class EventChecker : MonoBehaviour
             }
             else if(GameManager.events.Contains("GrodaFoughtOnce"))
             {
-                GameObject.Destroy(GameObject.Find("GrodaCutsceneTrigger"));
+                Destroy(GameObject.Find("GrodaCutsceneTrigger"));
             }
             else
             {
-                GameObject.Destroy(GameObject.Find("GrodaCutsceneTrigger2"));
+                Destroy(GameObject.Find("GrodaCutsceneTrigger2"));
             }
 
             if(GameManager.events.Contains("Chapter 4"))

@@ -31,7 +31,7 @@ public class FastTravelStation : MonoBehaviour
 
         FindObjectOfType<PauseMenu>().InGameMenus();
 
-        GameObject listClone = (GameObject)Instantiate(fastTravelList);
+        GameObject listClone = Instantiate(fastTravelList);
         previousList = listClone;
         // The list appears 9 units above the station.
         listClone.transform.position = new Vector2(transform.position.x, transform.position.y + 9);

@@ -44,7 +44,7 @@ public class GlassPipe : MonoBehaviour
             }
             else
             {
-                if ((prevPlayer.transform.position.x < transform.position.x))
+                if (prevPlayer.transform.position.x < transform.position.x)
                 {
                     TurnCorner();
                     turnPlayerSoon = false;
@@ -61,7 +61,7 @@ public class GlassPipe : MonoBehaviour
             }
             else
             {
-                if ((prevPlayer.transform.position.y < transform.position.y))
+                if (prevPlayer.transform.position.y < transform.position.y)
                 {
                     TurnCorner();
                     turnPlayerSoon = false;

@@ -52,8 +52,7 @@ public class OptionsMenu : MonoBehaviour
                 for (int i = 0; i < resolutions.Length; i++)
                 {
                     var res = resolutions[i];
-                    string tmp = res.width + " x " + res.height;
-                    resolutionsStrings.Add(tmp);
+                    resolutionsStrings.Add(res.width + " x " + res.height);
                     if (res.width == Screen.currentResolution.width)
                     {
                         if (res.height == Screen.currentResolution.height)

@@ -56,7 +56,7 @@ public class Scream : MonoBehaviour
 
         foreach (string scream in usedScreams)
         {
-            GameObject screamBoxClone = (GameObject)Instantiate(screamBoxPrefab, transform);
+            GameObject screamBoxClone = Instantiate(screamBoxPrefab, transform);
             screamBoxClone.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = scream;
             // Boxes live 8 s and appear every 1.5 s, so up to six overlap on screen.
             Destroy(screamBoxClone, 8);
