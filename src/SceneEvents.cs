@@ -1338,9 +1338,9 @@ public class SceneEvents : MonoBehaviour
 
     private void RescueMissionStarted()
     {
-        foreach (CollectibleAnimal anim in FindObjectsOfType<CollectibleAnimal>())
+        foreach (CollectibleAnimal animal in FindObjectsOfType<CollectibleAnimal>())
         {
-            anim.SpawnGlitter();
+            animal.SpawnGlitter();
         }
     }
 
