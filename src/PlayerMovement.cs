@@ -369,8 +369,8 @@ public class PlayerMovement : MonoBehaviour
                     }
                 }
             }
-            // With only one other character, farthest and other are the same character and it ends up with
-            // distance 5.
+            // With only one other character, farthest and other are the same character and it ends
+            // up with distance 5.
             if (other == gameObject)
             {
                 other = farthest;
